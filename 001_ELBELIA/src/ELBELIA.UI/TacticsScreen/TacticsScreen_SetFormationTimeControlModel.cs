@@ -1,0 +1,111 @@
+using System.Windows;
+using ELBELIA.Common;
+using ELBELIA.RT;
+using ELBELIA.RT.Database.Entities;
+using ELBELIA.RT.Services;
+
+namespace ELBELIA.UI
+{
+	public class TacticsScreen_SetFormationTimeControlModel : BaseModel
+	{
+		#region Variable declarations
+
+		#region _tacticsScreenModel variable
+
+		private TacticsScreenModel _tacticsScreenModel;
+
+		#endregion _tacticsScreenModel variable
+		#region _formationIndex variable
+
+		private int _formationIndex;
+
+		#endregion _formationIndex variable
+		#region _itemControlModelArray variable
+
+		private TacticsScreen_SetFormationTimeControl_ItemControlModel[] _itemControlModelArray;
+
+		#endregion _itemControlModelArray variable
+
+		#endregion Variable declarations
+
+		#region Property definitions
+
+		#region TacticsScreenModel property
+
+		public TacticsScreenModel TacticsScreenModel
+		{
+			get => _tacticsScreenModel;
+			set => SetField(ref _tacticsScreenModel, value, nameof(TacticsScreenModel));
+		}
+
+		#endregion TacticsScreenModel property
+		#region FormationIndex property
+
+		public int FormationIndex
+		{
+			get => _formationIndex;
+			set => SetField(ref _formationIndex, value, nameof(FormationIndex));
+		}
+
+		#endregion FormationIndex property
+		#region ItemControlModelArray property
+
+		public TacticsScreen_SetFormationTimeControl_ItemControlModel[] ItemControlModelArray
+		{
+			get => _itemControlModelArray;
+			set => SetField(ref _itemControlModelArray, value, nameof(ItemControlModelArray));
+		}
+
+		#endregion ItemControlModelArray property
+
+		#endregion Property definitions
+
+		#region Constructors
+
+		public TacticsScreen_SetFormationTimeControlModel()
+		{
+			Visibility = Visibility.Collapsed;
+		}
+
+		public TacticsScreen_SetFormationTimeControlModel(TacticsScreenModel tacticsScreenModel, int formationIndex)
+		{
+			Visibility = Visibility.Visible;
+
+			TacticsScreenModel = tacticsScreenModel;
+			FormationIndex = formationIndex;
+
+			InitializeModel();
+		}
+
+		#endregion Constructors
+
+		#region Methods
+		#region InitializeModel method
+		public void InitializeModel()
+		{
+			if (IsInitializationLocked)
+				return;
+			LockInitialization();
+
+			Language.UpdateValue(GameLanguageService.Get("time_on_ice"));
+
+			ItemControlModelArray = new TacticsScreen_SetFormationTimeControl_ItemControlModel[]
+			{
+				new TacticsScreen_SetFormationTimeControl_ItemControlModel(TacticsScreenModel, FormationIndex,
+					EGameFormationTime.Minimum),
+				new TacticsScreen_SetFormationTimeControl_ItemControlModel(TacticsScreenModel, FormationIndex,
+					EGameFormationTime.Below),
+				new TacticsScreen_SetFormationTimeControl_ItemControlModel(TacticsScreenModel, FormationIndex,
+					EGameFormationTime.Average),
+				new TacticsScreen_SetFormationTimeControl_ItemControlModel(TacticsScreenModel, FormationIndex,
+					EGameFormationTime.Above),
+				new TacticsScreen_SetFormationTimeControl_ItemControlModel(TacticsScreenModel, FormationIndex,
+					EGameFormationTime.Maximum)
+			};
+
+			UnlockInitialization();
+		}
+		#endregion InitializeModel method
+		#endregion Methods
+	}
+}

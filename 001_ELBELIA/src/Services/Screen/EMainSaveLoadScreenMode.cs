@@ -1,0 +1,8 @@
+namespace ELBELIA.UI
+{
+    public enum EMainSaveLoadScreenMode
+    {
+        Save = 0,
+        Load = 1,
+    }
+}

@@ -1,0 +1,8 @@
+namespace ELBELIA.UI
+{
+    public enum EOverflowScreenMode
+    {
+        FullFlow = 0,
+        MatchFlow = 1,
+    }
+}
