@@ -14,7 +14,7 @@ namespace ELBELIA.RT.Services
 
         public static DateTime GetPlayerBirthDate(int minAge, int maxAge)
         {
-            DateTime result = DateTime.Parse("1. 7. " + (GameDatabaseService.Constants.CurrentDate.Year - 1));
+            DateTime result = new DateTime(GameDatabaseService.Constants.CurrentDate.Year - 1, 7, 1);
             result = result.AddYears(GameRandomService.Random(minAge, maxAge) * -1);
             result = result.AddDays(GameRandomService.Random(0, 365));
 

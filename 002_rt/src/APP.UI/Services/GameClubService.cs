@@ -140,7 +140,7 @@ namespace ELBELIA.RT.Services
         {
           var freelancers = GameDatabaseService.GetFreePlayerList();
           var availableFreelancers = new List<GamePlayer>();
-          if (club.League.Schedule == ESchedule.Stack)
+          if (club.League.Schedule == EGameLeagueSchedule.NHL)
           {
             availableFreelancers = freelancers.Where(x => (x.IsContractExpired) && (x.ContractClub?.Id != club.Id) && (x.Position == position) && (x.Quality.InRange(club.CurrentQuality - 5, club.CurrentQuality + 10)) && (x.RightsOwnerClub?.Id == club.Id)).ToList();
             if (!availableFreelancers.Any())

@@ -353,7 +353,7 @@ namespace ELBELIA.RT.Database
         public static List<GameClub> GetClubListForPlayerLoan(GamePlayer player, int minDiff, int maxDiff)
         {
             return ClubDictionary.Values
-                                 .Where(x => !x.IsUserClub && (x.League.Id == player.ContractClub.Id || x.Nation.Id == player.Nation.Id))
+                                 .Where(x => !x.IsUserClub && (x.League.Id == player.ContractClub.League.Id || x.Nation.Id == player.Nation.Id))
                                  .Where(x => x.CurrentQuality.InRange(player.Quality - minDiff, player.Quality + maxDiff))
                                  .ToList();
         }

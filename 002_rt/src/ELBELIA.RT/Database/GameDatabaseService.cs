@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 
 using ELBELIA.RT.Database.Common;
-using ELBELIA.RT.Database.Common.Enumerations;
 using ELBELIA.RT.Database.Entities;
 using ELBELIA.RT.Services;
 
@@ -240,7 +239,7 @@ namespace ELBELIA.RT.Database
                     foreach (var player in PlayerDictionary.Values)
                     {
                         // Check if active player
-                        if (player.Type == GamePlayerType.Player && player.ContractYears > 0)
+                        if (player.Type == EGamePlayer.Active && player.ContractYears > 0)
                         {
                             if (!CacheContractClubToActivePlayerList[player.ContractClub.Id].TryAdd(player.Id, player))
                             {
@@ -254,7 +253,7 @@ namespace ELBELIA.RT.Database
                         }
 
                         // Add to free agents
-                        else if (player.Type == GamePlayerType.Player && player.ContractYears <= 0)
+                        else if (player.Type == EGamePlayer.Active && player.ContractYears <= 0)
                         {
                             if (!CacheContractClubToActivePlayerList[""].TryAdd(player.Id, player))
                             {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using ELBELIA.RT.Database;
 using ELBELIA.RT.Database.Common;
-using ELBELIA.RT.Database.Data;
 using ELBELIA.RT.Database.Entities;
 
 namespace ELBELIA.RT.Services

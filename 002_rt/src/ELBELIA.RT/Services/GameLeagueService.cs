@@ -515,7 +515,7 @@ namespace ELBELIA.RT.Services
 
             if (GameDatabaseService.Constants.CurrentDate == GetMainStateEnd(league))
             {
-                if (league.Type == EGameLeague.OneLeague)
+                if (league.Type == EGameLeague.Standart)
                 {
                     for (var i = 0; i < playoffClubsCount; i++)
                     {
@@ -555,14 +555,14 @@ namespace ELBELIA.RT.Services
             else if (statistics.Count(x => x.P4 > 0) == 4)
             {
                 var clubs = new List<GameClub>();
-                if (league.Type == EGameLeague.OneLeague)
+                if (league.Type == EGameLeague.Standart)
                 {
                     clubs = statistics.Where(x => x.P4 > 0).Select(x => x.Club).ToList();
                 }
                 else if (league.Type == EGameLeague.Conferences || league.Type == EGameLeague.Divisions)
                 {
-                    var a = GameClubStatisticsService.OrderStatistics(statistics.Where(x => x.Conference == EGameClubConference.A).Where(x => x.P4 > 0), sortPO4: true).Select(x => x.Club).ToList();
-                    var b = GameClubStatisticsService.OrderStatistics(statistics.Where(x => x.Conference == EGameClubConference.B).Where(x => x.P4 > 0), sortPO4: true).Select(x => x.Club).ToList();
+                    var a = GameClubStatisticsService.OrderStatistics(statistics.Where(x => x.Conference == EGameClubConference.A).Where(x => x.P4 > 0), semi_final: true).Select(x => x.Club).ToList();
+                    var b = GameClubStatisticsService.OrderStatistics(statistics.Where(x => x.Conference == EGameClubConference.B).Where(x => x.P4 > 0), semi_final: true).Select(x => x.Club).ToList();
 
                     for (var i = 0; i < 1; i++)
                     {
@@ -579,14 +579,14 @@ namespace ELBELIA.RT.Services
             else if (statistics.Count(x => x.P8 > 0) == 8)
             {
                 var clubs = new List<GameClub>();
-                if (league.Type == EGameLeague.OneLeague)
+                if (league.Type == EGameLeague.Standart)
                 {
                     clubs = statistics.Where(x => x.P8 > 0).Select(x => x.Club).ToList();
                 }
                 else if (league.Type == EGameLeague.Conferences || league.Type == EGameLeague.Divisions)
                 {
-                    var a = GameClubStatisticsService.OrderStatistics(statistics.Where(x => x.Conference == EGameClubConference.A).Where(x => x.P8 > 0), sortPO8: true).Select(x => x.Club).ToList();
-                    var b = GameClubStatisticsService.OrderStatistics(statistics.Where(x => x.Conference == EGameClubConference.B).Where(x => x.P8 > 0), sortPO8: true).Select(x => x.Club).ToList();
+                    var a = GameClubStatisticsService.OrderStatistics(statistics.Where(x => x.Conference == EGameClubConference.A).Where(x => x.P8 > 0), quarter_final: true).Select(x => x.Club).ToList();
+                    var b = GameClubStatisticsService.OrderStatistics(statistics.Where(x => x.Conference == EGameClubConference.B).Where(x => x.P8 > 0), quarter_final: true).Select(x => x.Club).ToList();
 
                     for (var i = 0; i < 2; i++)
                     {
@@ -603,14 +603,14 @@ namespace ELBELIA.RT.Services
             else if (statistics.Count(x => x.P16 > 0) == 16)
             {
                 var clubs = new List<GameClub>();
-                if (league.Type == EGameLeague.OneLeague)
+                if (league.Type == EGameLeague.Standart)
                 {
                     clubs = statistics.Where(x => x.P16 > 0).Select(x => x.Club).ToList();
                 }
                 else if (league.Type == EGameLeague.Conferences || league.Type == EGameLeague.Divisions)
                 {
-                    var a = GameClubStatisticsService.OrderStatistics(statistics.Where(x => x.Conference == EGameClubConference.A).Where(x => x.P16 > 0), sortPO16: true).Select(x => x.Club).ToList();
-                    var b = GameClubStatisticsService.OrderStatistics(statistics.Where(x => x.Conference == EGameClubConference.B).Where(x => x.P16 > 0), sortPO16: true).Select(x => x.Club).ToList();
+                    var a = GameClubStatisticsService.OrderStatistics(statistics.Where(x => x.Conference == EGameClubConference.A).Where(x => x.P16 > 0), half_final: true).Select(x => x.Club).ToList();
+                    var b = GameClubStatisticsService.OrderStatistics(statistics.Where(x => x.Conference == EGameClubConference.B).Where(x => x.P16 > 0), half_final: true).Select(x => x.Club).ToList();
 
                     for (var i = 0; i < 4; i++)
                     {
@@ -705,7 +705,7 @@ namespace ELBELIA.RT.Services
                     var data = new List<GameClubStatistics>();
                     data.AddRange(majorLeagueStatistics.Where(x => x.PO == 1));
                     data.AddRange(minorLeagueStatistics.Where(x => x.PO == 1));
-                    data = data.OrderStatistics(sortPO22: true);
+                    data = data.OrderStatistics(playout: true);
 
                     for (var i = 0; i <= 1; i++)
                     {

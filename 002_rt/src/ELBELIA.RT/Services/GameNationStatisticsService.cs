@@ -13,7 +13,7 @@ namespace ELBELIA.RT.Services
             var statisticsList = new List<GameNationStatistics>();
             foreach (var nation in nationList)
             {
-                if (nation.WorldChampionshipTournament != EGameNationTournament.None)
+                if (nation.WorldChampionshipTournament != EGameNationTournament.NotSet)
                 {
                     var statistics = new GameNationStatistics
                     {

@@ -32,8 +32,8 @@ namespace ELBELIA.RT.Services
             action.AwayTactics = match.AwayClub.MatchTactics.GetTacticsForIndex(awayMatchQueue[match.Progress.Minute - 1]);
             action.AwayMatchPlayers = GameDatabaseService.GetActiveCurrentPlayerListInFormation(match.AwayClub, false).ToList();
             action.AwayFormationPlayers = GamePlayerService.GetClubFormationPlayers(action.AwayMatchPlayers, awayMatchQueue[match.Progress.Minute - 1]);
-            var homeClubTotalQuality = GamePlayerService.GetPlayersExcept(action.HomeMatchPlayers, new[] { EGamePlayerPosition.None }).Sum(x => x.CurrentQuality);
-            var awayClubTotalQuality = GamePlayerService.GetPlayersExcept(action.AwayMatchPlayers, new[] { EGamePlayerPosition.None }).Sum(x => x.CurrentQuality);
+            var homeClubTotalQuality = GamePlayerService.GetPlayersExcept(action.HomeMatchPlayers).Sum(x => x.CurrentQuality);
+            var awayClubTotalQuality = GamePlayerService.GetPlayersExcept(action.AwayMatchPlayers).Sum(x => x.CurrentQuality);
             var clubsPercents = (homeClubTotalQuality + awayClubTotalQuality).ToPercents(homeClubTotalQuality, awayClubTotalQuality);
             int random = GameRandomService.Random(min: 1, max: 100);
             if (match.Progress.Shootout == false)
@@ -104,8 +104,8 @@ namespace ELBELIA.RT.Services
                 action.Defenders = action.AttackersClub.Id == action.HomeClub.Id ? action.AwayFormationPlayers : action.HomeFormationPlayers;
             }
             action.Messages.AddRange(GetMessagesForTeamAction(action, key: "action-standard_attack-shared_flow"));
-            var attackingTeamQuality = GameClubService.GetOffensiveTacticsAdvantage(GamePlayerService.GetPlayersExceptTotalQuality(action.Attackers, new[] { EGamePlayerPosition.None }), action.AttackersTactics);
-            var defendingTeamQuality = GameClubService.GetDefensiveTacticsAdvantage(GamePlayerService.GetPlayersExceptTotalQuality(action.Defenders, new[] { EGamePlayerPosition.None }), action.DefendersTactics);
+            var attackingTeamQuality = GameClubService.GetOffensiveTacticsAdvantage(GamePlayerService.GetPlayersExceptTotalQuality(action.Attackers), action.AttackersTactics);
+            var defendingTeamQuality = GameClubService.GetDefensiveTacticsAdvantage(GamePlayerService.GetPlayersExceptTotalQuality(action.Defenders), action.DefendersTactics);
             var attackersCounterAttackChance = (attackingTeamQuality + defendingTeamQuality).ToPercents(attackingTeamQuality, defendingTeamQuality);
             int chance = GameRandomService.Random(min: 1, max: 100);
             if (action.IsClubMatch)
@@ -227,13 +227,10 @@ namespace ELBELIA.RT.Services
             }
             foreach (EGamePlayerPosition position in Enum.GetValues(typeof(EGamePlayerPosition)))
             {
-                if (position != EGamePlayerPosition.None)
-                {
-                    var positionAttackers = GamePlayerService.GetPlayers(attackers, new[] { position }).Where(x => x.ClubIsAvailableForPP).ToList();
-                    action.Attackers.AddRange(positionAttackers);
-                    var positionDefenders = GamePlayerService.GetPlayers(defenders, new[] { position }).Where(x => x.ClubIsAvailableForPK).ToList();
-                    action.Defenders.AddRange(positionDefenders);
-                }
+                var positionAttackers = GamePlayerService.GetPlayers(attackers, new[] { position }).Where(x => x.ClubIsAvailableForPP).ToList();
+                action.Attackers.AddRange(positionAttackers);
+                var positionDefenders = GamePlayerService.GetPlayers(defenders, new[] { position }).Where(x => x.ClubIsAvailableForPK).ToList();
+                action.Defenders.AddRange(positionDefenders);
             }
             action.Attacker = GamePlayerService.GetRandomAttacker(action.Attackers);
             action.Goalie = GamePlayerService.GetFirstGoalie(defenders);
@@ -243,15 +240,15 @@ namespace ELBELIA.RT.Services
             var attackerHardnessOffset = action.IsClubMatch ? (action.AttackersClub?.Id == action.HomeClub?.Id ? action.HomeScore * 10 : action.AwayScore * 10) : 0;
             if (GameRandomService.Random(min: 1, max: 100) > action.Hardness + attackerHardnessOffset)
             {
-                var attackingTeamQuality = GamePlayerService.GetPlayersExceptTotalQuality(action.Attackers, new[] { EGamePlayerPosition.None });
-                var defendingTeamQuality = GamePlayerService.GetPlayersExceptTotalQuality(action.Defenders, new[] { EGamePlayerPosition.None });
+                var attackingTeamQuality = GamePlayerService.GetPlayersExceptTotalQuality(action.Attackers);
+                var defendingTeamQuality = GamePlayerService.GetPlayersExceptTotalQuality(action.Defenders);
                 var attackersChance = (attackingTeamQuality + defendingTeamQuality).ToPercents(attackingTeamQuality, defendingTeamQuality);
                 if (GameRandomService.Random(min: 1, max: 100) <= attackersChance.Item1)
                 {
                     action.Messages.AddRange(GetMessagesForTeamAction(action, key: "action-power_play-main_flow-a"));
                     action.Messages.AddRange(GetMessagesForTeamAction(action, key: "action-power_play-main_flow-b"));
                     action.IsKey = true;
-                    attackingTeamQuality = GamePlayerService.GetPlayersExceptTotalQuality(action.Attackers, new[] { EGamePlayerPosition.None });
+                    attackingTeamQuality = GamePlayerService.GetPlayersExceptTotalQuality(action.Attackers);
                     var goalieQuality = action.Goalie.CurrentQuality;
                     var goalkeepingChance = (attackingTeamQuality + goalieQuality).ToPercents(attackingTeamQuality, goalieQuality);
                     if (GameRandomService.Random(min: 1, max: 100) <= goalkeepingChance.Item1)
@@ -276,7 +273,7 @@ namespace ELBELIA.RT.Services
             {
                 action.Attackers = action.AttackersClub.Id == action.HomeClub.Id ? action.HomeMatchPlayers : action.AwayMatchPlayers;
                 action.Defenders = action.AttackersClub.Id == action.HomeClub.Id ? action.AwayMatchPlayers : action.HomeMatchPlayers;
-                action.Attackers = GamePlayerService.GetPlayersExcept(action.Attackers, new[] { EGamePlayerPosition.None }).Where(x => x.ClubIsAvailableForSO).OrderByDescending(x => x.CurrentQuality).ToList();
+                action.Attackers = GamePlayerService.GetPlayersExcept(action.Attackers).Where(x => x.ClubIsAvailableForSO).OrderByDescending(x => x.CurrentQuality).ToList();
                 var attempt = action.AttackersClub.Id == action.HomeClub.Id ? action.HomeShootoutAttempts : action.AwayShootoutAttempts;
                 for (; attempt >= action.Attackers.Count; attempt -= action.Attackers.Count) { }
                 action.Attacker = action.Attackers[attempt];

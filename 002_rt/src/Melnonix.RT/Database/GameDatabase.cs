@@ -1,9 +1,5 @@
 using ELBELIA.RT.Database.Common;
 using ELBELIA.RT.Database.Entities;
-using ELBELIA.RT.Database.Selectors.Data;
-using ELBELIA.RT.Database.Selectors.Personal;
-using ELBELIA.RT.Helpers;
-using ELBELIA.RT.Messages.Game;
 using ELBELIA.RT.Services;
 using NetSerializer;
 using System.Collections.Concurrent;

@@ -120,19 +120,19 @@ namespace ELBELIA.RT.Database
 
             if (orderingPropertyOption == EGamePlayerOrderingPropertyOption.Quality)
             {
-                result = orderingWayOption == EGamePlayerOrderingWayOption.Asc ? result.OrderBy(x => x.Quality).ToList() : result.OrderByDescending(x => x.Quality).ToList();
+                result = orderingWayOption == EGamePlayerOrderingWayOption.ASC ? result.OrderBy(x => x.Quality).ToList() : result.OrderByDescending(x => x.Quality).ToList();
             }
             else if (orderingPropertyOption == EGamePlayerOrderingPropertyOption.Wage)
             {
-                result = orderingWayOption == EGamePlayerOrderingWayOption.Asc ? result.OrderBy(x => x.ContractWage).ToList() : result.OrderByDescending(x => x.ContractWage).ToList();
+                result = orderingWayOption == EGamePlayerOrderingWayOption.ASC ? result.OrderBy(x => x.ContractWage).ToList() : result.OrderByDescending(x => x.ContractWage).ToList();
             }
             else if (orderingPropertyOption == EGamePlayerOrderingPropertyOption.Value)
             {
-                result = orderingWayOption == EGamePlayerOrderingWayOption.Asc ? result.OrderBy(x => x.CurrentValue).ToList() : result.OrderByDescending(x => x.CurrentValue).ToList();
+                result = orderingWayOption == EGamePlayerOrderingWayOption.ASC ? result.OrderBy(x => x.CurrentValue).ToList() : result.OrderByDescending(x => x.CurrentValue).ToList();
             }
             else if (orderingPropertyOption == EGamePlayerOrderingPropertyOption.DraftPosition)
             {
-                result = orderingWayOption == EGamePlayerOrderingWayOption.Asc ? result.OrderByDescending(x => x.DraftPosition > 0).ThenBy(x => x.DraftPosition).ToList() : result.OrderByDescending(x => x.DraftPosition > 0).ThenByDescending(x => x.DraftPosition).ToList();
+                result = orderingWayOption == EGamePlayerOrderingWayOption.ASC ? result.OrderByDescending(x => x.DraftPosition > 0).ThenBy(x => x.DraftPosition).ToList() : result.OrderByDescending(x => x.DraftPosition > 0).ThenByDescending(x => x.DraftPosition).ToList();
             }
             return result;
         }

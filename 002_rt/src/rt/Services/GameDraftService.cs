@@ -158,7 +158,7 @@ namespace ELBELIA.RT.Services
             }
 
             var freePlayerList = playerList.Where(x => x.DraftClub == null).OrderByDescending(x => x.DraftScore).ToList();
-            var index = GameRandomService.Random(0, Math.Min(5, freePlayerList.Count));
+            var index = GameRandomService.Random(0, Math.Min(5, freePlayerList.Count) - 1);
             var player = freePlayerList[index];
 
             DraftPlayer(draftPick, player);

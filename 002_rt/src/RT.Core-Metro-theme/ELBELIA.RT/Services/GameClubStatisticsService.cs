@@ -63,7 +63,7 @@ namespace ELBELIA.RT.Services
                     // Prize
                     //
                     if (club.IsUserClub)
-                        GameFinancesService.AddIntoFinancesDiary(EGameFinancesDiary.Prize, amount: GameClubTournamentService.GetPrizeMoney(EGameClubTournament.ChampionsLeague));
+                        GameFinancesService.AddIntoFinancesDiary(EGameFinancesDiary.Prize, money: GameClubTournamentService.GetPrizeMoney(EGameClubTournament.ChampionsLeague));
                 }
             }
             GameDatabaseService.InsertClubStatisticsList(clubStatisticsList);
@@ -240,7 +240,7 @@ namespace ELBELIA.RT.Services
                     // Prize
                     //
                     if (statistics.Club.IsUserClub)
-                        GameFinancesService.AddIntoFinancesDiary(EGameFinancesDiary.Prize, amount: GameClubTournamentService.GetPrizeMoney(EGameClubTournament.ChampionsLeague));
+                        GameFinancesService.AddIntoFinancesDiary(EGameFinancesDiary.Prize, money: GameClubTournamentService.GetPrizeMoney(EGameClubTournament.ChampionsLeague));
 
                     //
                     // Clean Playoff Match List

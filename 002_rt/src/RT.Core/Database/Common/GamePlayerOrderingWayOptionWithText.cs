@@ -11,7 +11,7 @@ namespace ELBELIA.RT.Database.Common
         public EGamePlayerOrderingWayOption OrderingOption { get; set; }
         public string Text
         {
-            get => OrderingOption == EGamePlayerOrderingWayOption.Descending ? "▼" : "▲";
+            get => OrderingOption == EGamePlayerOrderingWayOption.DESC ? "▼" : "▲";
         }
 
         public GamePlayerOrderingWayOptionWithText(EGamePlayerOrderingWayOption orderingOption)

@@ -363,7 +363,8 @@ namespace ELBELIA.RT.Database.Common
     {
         NotSet,
         A,
-        B
+        B,
+        All
     }
     public enum EGameClubDivision
     {
@@ -371,7 +372,8 @@ namespace ELBELIA.RT.Database.Common
         A1,
         A2,
         B1,
-        B2
+        B2,
+        All
     }
     public enum EGameClubMatch
     {
@@ -383,7 +385,8 @@ namespace ELBELIA.RT.Database.Common
     public enum EGameClubTournament
     {
         NotSet,
-        ChampionsLeague
+        ChampionsLeague,
+        ExtraMatches
     }
     public enum EGameClubTournamentView
     {
@@ -417,7 +420,8 @@ namespace ELBELIA.RT.Database.Common
         Counter,
         Normal,
         Offensive,
-        Overflow
+        Overflow,
+        Basic
     }
     public enum EGameFormationTime
     {
@@ -461,7 +465,8 @@ namespace ELBELIA.RT.Database.Common
         S2,
         S2P,
         S3,
-        S3P
+        S3P,
+        World
     }
     public enum EGameLoan
     {
@@ -472,7 +477,8 @@ namespace ELBELIA.RT.Database.Common
     public enum EGameNation
     {
         Background,
-        Standart
+        Standart,
+        Gic
     }
     public enum EGameNationMatch
     {

@@ -359,15 +359,18 @@ namespace ELBELIA.RT.Services
         {
             switch (player.Potential)
             {
-                case EGamePlayerPotential.Poor:
-                case EGamePlayerPotential.Low:
-                case EGamePlayerPotential.Average:
-                case EGamePlayerPotential.High:
+                case EGamePlayerPotential.F:
+                case EGamePlayerPotential.EF:
+                case EGamePlayerPotential.E:
+                case EGamePlayerPotential.DE:
+                case EGamePlayerPotential.D:
+                case EGamePlayerPotential.CD:
                     return 3;
-                case EGamePlayerPotential.VeryHigh:
-                case EGamePlayerPotential.TopPotential:
-                case EGamePlayerPotential.OffCharts:
-                case EGamePlayerPotential.IAmTheStig:
+                case EGamePlayerPotential.C:
+                case EGamePlayerPotential.BC:
+                case EGamePlayerPotential.B:
+                case EGamePlayerPotential.AB:
+                case EGamePlayerPotential.A:
                     return 2;
                 default:
                     return 1;
@@ -500,7 +503,7 @@ namespace ELBELIA.RT.Services
             GameDatabaseService.InsertPlayerTransferHistory(new GamePlayerTransferHistory
             {
                 Date = GameDatabaseService.Constants.CurrentDate,
-                Type = loanType == EGameLoan.Loan ? EGamePlayerTransferHistory.Loan : EGamePlayerTransferHistory.SendToFarm,
+                Type = loanType == EGameLoan.Loan ? EGamePlayerTransferHistory.SendToLoan : EGamePlayerTransferHistory.SendToFarm,
                 Player = player,
                 Club = club
             });
@@ -536,7 +539,7 @@ namespace ELBELIA.RT.Services
             GameDatabaseService.InsertPlayerTransferHistory(new GamePlayerTransferHistory
             {
                 Date = GameDatabaseService.Constants.CurrentDate,
-                Type = player.LoanType == EGameLoan.Loan ? EGamePlayerTransferHistory.Unloan : EGamePlayerTransferHistory.ReceiveFromFarm,
+                Type = player.LoanType == EGameLoan.Loan ? EGamePlayerTransferHistory.RecallFromLoan : EGamePlayerTransferHistory.RecallFromFarm,
                 Player = player,
                 Club = player.CurrentClub
             });
@@ -594,6 +597,7 @@ namespace ELBELIA.RT.Services
 
             player.ContractYears = 0;
             player.ContractWage = 0;
+            GameDatabaseService.DoCacheCurrentClubToActivePlayerList(player, player.CurrentClub, player.ContractClub);
             player.LoanClub = null;
             player.LoanType = EGameLoan.NotSet;
             player.LoanWage = 0;
@@ -728,6 +732,7 @@ namespace ELBELIA.RT.Services
                 if (player.ContractYears == 0)
                 {
                     player.ContractWage = 0;
+                    GameDatabaseService.DoCacheCurrentClubToActivePlayerList(player, player.CurrentClub, player.ContractClub);
                     player.LoanClub = null;
                     player.LoanType = EGameLoan.NotSet;
                     player.LoanWage = 0;

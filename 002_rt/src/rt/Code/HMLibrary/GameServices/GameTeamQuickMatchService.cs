@@ -66,12 +66,12 @@ namespace ELBELIA.RT.Services
 
                     //Update player form
                     GamePlayerService.UpdatePlayersMatchForm((random <= random01.Item1)
-                    ? GamePlayerService.GetPlayersExcept(homeMatchPlayers, EGamePlayerPosition.Goalie )
-                    : GamePlayerService.GetPlayersExcept(awayMatchPlayers, EGamePlayerPosition.Goalie), 0.1);
+                    ? GamePlayerService.GetPlayersExcept(homeMatchPlayers, EGamePlayerPosition.G )
+                    : GamePlayerService.GetPlayersExcept(awayMatchPlayers, EGamePlayerPosition.G), 0.1);
 
                     GamePlayerService.UpdatePlayersMatchForm((random <= random01.Item1)
-                        ? GamePlayerService.GetPlayersExcept(awayMatchPlayers, EGamePlayerPosition.Goalie)
-                        : GamePlayerService.GetPlayersExcept(homeMatchPlayers, EGamePlayerPosition.Goalie), -0.2);
+                        ? GamePlayerService.GetPlayersExcept(awayMatchPlayers, EGamePlayerPosition.G)
+                        : GamePlayerService.GetPlayersExcept(homeMatchPlayers, EGamePlayerPosition.G), -0.2);
 
                     GamePlayerService.UpdatePlayersMatchForm(new List<GamePlayer>() { goalPlayer }, 0.2);
 
