@@ -64,7 +64,7 @@ namespace ELBELIA.UI
             if (IsInitializationLocked) return;
             LockInitialization();
 
-            Language = new Attr<string>(GameSettingsService.GameVersion + (GameSettingsService.Debug ? " (DEBUG)" : ""));
+            Language = new LanguageModel<string>(GameSettingsService.GameVersion + (GameSettingsService.Debug ? " (DEBUG)" : ""));
 
             ClubOutBorder = ClubOffer.Club.ForegroundColorBrush;
             ClubInBorder = ClubOffer.Club.BackgroundColorBrush;
@@ -142,7 +142,7 @@ namespace ELBELIA.UI
             if (IsInitializationLocked) return;
             LockInitialization();
 
-            Language = new Attr<string>(GameSettingsService.GameVersion + (GameSettingsService.Debug ? " (DEBUG)" : ""));
+            Language = new LanguageModel<string>(GameSettingsService.GameVersion + (GameSettingsService.Debug ? " (DEBUG)" : ""));
 
             GameUserService.GenerateUserClubOffers();
             List<GameUserClubOffer> offerList = GameDatabaseService.GetUserClubOfferList();

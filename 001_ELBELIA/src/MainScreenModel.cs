@@ -5,7 +5,6 @@ using ELBELIA.Common;
 using ELBELIA.RT.Services;
 using ELBELIA.RT.Database;
 using RT.Shared;
-using RT.Shared.Enums;
 using ELBELIA.Services;
 using ELBELIA.Services.Screen;
 using ELBELIA.RT;
@@ -123,7 +122,7 @@ namespace ELBELIA.UI
 
 		public void NewVersionLinkClickAction()
 		{
-			Process.Start("http://www.game.example/");
+			Process.Start(new ProcessStartInfo("http://www.game.example/") { UseShellExecute = true });
 		}
 
 		private Version GetNewVersion()
@@ -135,7 +134,7 @@ namespace ELBELIA.UI
 
 		public void CompanyLinkClickAction()
 		{
-			Process.Start("https://www.studio.example");
+			Process.Start(new ProcessStartInfo("https://www.studio.example") { UseShellExecute = true });
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using ELBELIA.RT.Database.Common;
 using System.Diagnostics;
 using ELBELIA.Common;
 using ELBELIA.RT;
@@ -112,8 +113,8 @@ namespace ELBELIA.UI
 
 			PlayerValue = Player.CurrentValue.ToMoneyString(false, false, true);
 
-			MainControlsVisibility = (Player.Type == EPlayerType.Player && Player.ContractYears > 0).ToVisibility();
-			AlternativeControlsVisibility = (Player.Type != EPlayerType.Player || !(Player.ContractYears > 0)).ToVisibility();
+			MainControlsVisibility = (Player.Type == EGamePlayer.Active && Player.ContractYears > 0).ToVisibility();
+			AlternativeControlsVisibility = (Player.Type != EGamePlayer.Active || !(Player.ContractYears > 0)).ToVisibility();
 
 			if (Player.LoanClub != null)
 			{
@@ -128,7 +129,7 @@ namespace ELBELIA.UI
 				ContractYears = Player.ToContractYearsString();
 				ContractBrush = Player.ToContractBackgroundBrush();
 			}
-			else if (Player.Type == EPlayerType.Player && Player.ContractYears > 0)
+			else if (Player.Type == EGamePlayer.Active && Player.ContractYears > 0)
 			{
 				GameClub club = Player.ContractClub;
 				ClubName = club.CurrentName;
@@ -163,12 +164,12 @@ namespace ELBELIA.UI
 
 		public void ClubWikiLinkClickAction(object sender)
 		{
-			Process.Start("https://en.wikipedia.org/wiki/" + Player.CurrentClub.WikiKey);
+			Process.Start(new ProcessStartInfo("https://en.wikipedia.org/wiki/" + Player.CurrentClub.WikiKey) { UseShellExecute = true });
 		}
 
 		public void ClubEliteProspectsLinkClickAction(object sender)
 		{
-			Process.Start("https://www.eliteprospects.com/team/" + Player.CurrentClub.Key);
+			Process.Start(new ProcessStartInfo("https://www.eliteprospects.com/team/" + Player.CurrentClub.Key) { UseShellExecute = true });
 		}
 
 		#endregion

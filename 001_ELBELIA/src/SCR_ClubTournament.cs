@@ -185,10 +185,10 @@ namespace ELBELIA.UI
 
             if (SelectedTournament.Tournament == EGameClubTournament.ChampionsLeague)
             {
-                FirstTableControlModel = new ClubTournamentScreen_TableControlModel(statisticsList, SelectedTournament.Tournament, ((SelectedView.View == EGameClubTournamentView.View_1) ? EGameTournamentGroup.Group_A : EGameTournamentGroup.Group_E), 2, 0);
-                SecondTableControlModel = new ClubTournamentScreen_TableControlModel(statisticsList, SelectedTournament.Tournament, ((SelectedView.View == EGameClubTournamentView.View_1) ? EGameTournamentGroup.Group_B : EGameTournamentGroup.Group_F), 2, 0);
-                ThirdTableControlModel = new ClubTournamentScreen_TableControlModel(statisticsList, SelectedTournament.Tournament, ((SelectedView.View == EGameClubTournamentView.View_1) ? EGameTournamentGroup.Group_C : EGameTournamentGroup.Group_G), 2, 0);
-                FourthTableControlModel = new ClubTournamentScreen_TableControlModel(statisticsList, SelectedTournament.Tournament, ((SelectedView.View == EGameClubTournamentView.View_1) ? EGameTournamentGroup.Group_D : EGameTournamentGroup.Group_H), 2, 0);
+                FirstTableControlModel = new ClubTournamentScreen_TableControlModel(statisticsList, SelectedTournament.Tournament, ((SelectedView.View == EGameClubTournamentView.View_1) ? EGameTournamentGroup.A : EGameTournamentGroup.E), 2, 0);
+                SecondTableControlModel = new ClubTournamentScreen_TableControlModel(statisticsList, SelectedTournament.Tournament, ((SelectedView.View == EGameClubTournamentView.View_1) ? EGameTournamentGroup.B : EGameTournamentGroup.F), 2, 0);
+                ThirdTableControlModel = new ClubTournamentScreen_TableControlModel(statisticsList, SelectedTournament.Tournament, ((SelectedView.View == EGameClubTournamentView.View_1) ? EGameTournamentGroup.C : EGameTournamentGroup.G), 2, 0);
+                FourthTableControlModel = new ClubTournamentScreen_TableControlModel(statisticsList, SelectedTournament.Tournament, ((SelectedView.View == EGameClubTournamentView.View_1) ? EGameTournamentGroup.D : EGameTournamentGroup.H), 2, 0);
             }
             HistoryControlModel = new ClubTournamentScreen_HistoryControlModel(SelectedTournament.Tournament);
             PlayoffControlModel = new ClubTournamentScreen_PlayoffControlModel(statisticsList, SelectedTournament.Tournament);

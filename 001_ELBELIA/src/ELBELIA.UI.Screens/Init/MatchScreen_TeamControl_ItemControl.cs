@@ -226,7 +226,7 @@ namespace ELBELIA.UI
       this.PlayerCondition = this.Player.ToConditionString();
       this.PlayerConditionForegroundBrush = this.Player.ToConditionForegroundBrush();
       this.PlayerConditionBackgroundBrush = this.Player.ToConditionBackgroundBrush();
-      this.PlayerQuality = this.Player.Type == EPlayerType.Real ? this.Player.ToVisibleQualityString() : this.Player.ToPotentialString();
+      this.PlayerQuality = this.Player.Type == EGamePlayer.Active ? this.Player.ToVisibleQualityString() : this.Player.ToPotentialString();
 
       #region Background
 
@@ -235,7 +235,7 @@ namespace ELBELIA.UI
         this.BackgroundOpacity = 1;
         this.BackgroundColor = ColorTheme.GetColor("brush-widget-item-red-background-light");
       }
-      else if((this.Player.Position == EPlayerPosition.Goalkeeper) || ((this.Player.ClubFormationIndex % 2) == 0))
+      else if((this.Player.Position == EGamePlayerPosition.G) || ((this.Player.ClubFormationIndex % 2) == 0))
       {
         this.BackgroundOpacity = 1;
         this.BackgroundColor = this.Index % 2 == 0

@@ -1,9 +1,7 @@
-using RT.FootballManagerStuff;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using static ELBELIA.UI.UIGenericMethods;
 
 namespace ELBELIA.UI {
 	/// <summary>

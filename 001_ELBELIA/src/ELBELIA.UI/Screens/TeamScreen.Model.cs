@@ -8,7 +8,6 @@ using ELBELIA.Services.Screen;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
-using static ELBELIA.Services.GameScreenService.Screen.TeamScreen;
 
 namespace ELBELIA.UI
 {

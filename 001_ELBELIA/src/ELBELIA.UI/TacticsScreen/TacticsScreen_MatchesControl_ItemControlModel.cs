@@ -6,7 +6,6 @@ using ELBELIA.RT.Database;
 using ELBELIA.RT.Database.Common;
 using ELBELIA.RT.Database.Entities;
 using ELBELIA.RT.Services;
-using ELBELIA.RT.Services.Exceptions;
 
 namespace ELBELIA.UI
 {

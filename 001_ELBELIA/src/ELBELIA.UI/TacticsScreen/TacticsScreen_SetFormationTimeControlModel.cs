@@ -1,4 +1,5 @@
 using System.Windows;
+using ELBELIA.RT.Database.Common;
 using ELBELIA.Common;
 using ELBELIA.RT;
 using ELBELIA.RT.Database.Entities;

@@ -1,7 +1,6 @@
 using RT.Shared;
 
 using ELBELIA.RT;
-using ELBELIA.RT.Common;
 using ELBELIA.RT.Services;
 using ELBELIA.RT.Database;
 using ELBELIA.Services.Screen;

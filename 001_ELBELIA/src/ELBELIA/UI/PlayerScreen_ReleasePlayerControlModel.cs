@@ -1,4 +1,5 @@
 using System;
+using ELBELIA.RT.Database.Common;
 using System.Windows;
 using ELBELIA.Common;
 using ELBELIA.RT;
@@ -79,10 +80,10 @@ public class PlayerScreen_ReleasePlayerControlModel : BaseModel
 
         LockInitialization();
 
-        var duration = Player.ContractClub.League.Schedule == GameScheduleType.Year ? Player.ContractYears * 12 : 3;
+        var duration = Player.ContractClub.League.Schedule == EGameLeagueSchedule.NHL ? Player.ContractYears * 12 : 3;
         var totalWage = Player.ContractWage * duration;
         var expenses = (-1 * totalWage).ToMoneyString(false, false, true);
-        var expensesDescription = Player.ContractClub.League.Schedule == GameScheduleType.Year ? $"({duration / 12} x 12 x {Player.ContractWage.ToMoneyString(false, false, true)})" : $"({duration} x {Player.ContractWage.ToMoneyString(false, false, true)})";
+        var expensesDescription = Player.ContractClub.League.Schedule == EGameLeagueSchedule.NHL ? $"({duration / 12} x 12 x {Player.ContractWage.ToMoneyString(false, false, true)})" : $"({duration} x {Player.ContractWage.ToMoneyString(false, false, true)})";
         
         Language = new ValueTuple<string, string, string>(
             GameLanguageService.Get("expenses"), 
@@ -98,7 +99,7 @@ public class PlayerScreen_ReleasePlayerControlModel : BaseModel
 
         ConfirmButtonModel = new ButtonModel
         {
-            Text = Player.CurrentClub.League.Schedule == GameScheduleType.Year ? GameLanguageService.Get("contract_buyout") : GameLanguageService.Get("terminate_contract"),
+            Text = Player.CurrentClub.League.Schedule == EGameLeagueSchedule.NHL ? GameLanguageService.Get("contract_buyout") : GameLanguageService.Get("terminate_contract"),
             DarkBrush = ColorTheme.GetBrush("brush-standart_button-primary_action-background"),
             LightBrush = ColorTheme.GetBrush("brush-standart_button-primary_action-background-hover")
         };

@@ -82,8 +82,8 @@ namespace ELBELIA.UI
             LockInitialization();
 
             // Set controls
-            LeftNationControlModel = new LogoWithTextControlModel(Match.HomeNation, isGrey: false, isHome: true);
-            RightNationControlModel = new LogoWithTextControlModel(Match.AwayNation, isGrey: false, isHome: false);
+            LeftNationControlModel = new LogoWithTextControlModel(Match.HomeNation, mirrored: true, opacity: 1);
+            RightNationControlModel = new LogoWithTextControlModel(Match.AwayNation, mirrored: false, opacity: 1);
 
             // Set result
             Result = Match.Result.ToMatchResultString();

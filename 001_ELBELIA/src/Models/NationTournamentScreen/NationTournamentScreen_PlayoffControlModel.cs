@@ -134,7 +134,7 @@ namespace ELBELIA.UI
             AlternativeControlsVisibility = (ItemControlModelCollection.Count == 0).ToVisibility();
 
             // Lock method
-            LockInitialization();
+            UnlockInitialization();
         }
 
         #endregion

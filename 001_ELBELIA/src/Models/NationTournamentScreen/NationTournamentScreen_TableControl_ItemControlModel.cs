@@ -155,7 +155,7 @@ namespace ELBELIA.UI
 
             // Set controls
             Position = $"{Index + 1}.";
-            NationControlModel = new LogoWithTextControlModel(Statistics.Nation, isGrey: false, isHome: false);
+            NationControlModel = new LogoWithTextControlModel(Statistics.Nation, mirrored: false, opacity: 1);
             GP = $"{Statistics.GP}";
             W = $"{Statistics.W}";
             OTW = $"{Statistics.OTW}";

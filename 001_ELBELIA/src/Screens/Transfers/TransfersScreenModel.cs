@@ -11,10 +11,8 @@ using ELBELIA.RT;
 using ELBELIA.RT.Database;
 using ELBELIA.RT.Database.Common;
 using ELBELIA.RT.Database.Entities;
-using ELBELIA.RT.Enums;
 using ELBELIA.RT.Services;
 
-using ELBELIA.RT.Data;
 
 namespace ELBELIA.UI
 {
@@ -78,7 +76,7 @@ namespace ELBELIA.UI
                 return;
             LockInitialization();
 
-            Language = new(
+            Language = new LanguageModel<string>(
                 GameLanguageService.Get("menu"),
                 string.Format(GameLanguageService.Get("transfer_window_closed"), GameLeagueService.GetTransferDeadline(GameDatabaseService.User.Club.League).ToDateString())
             );
@@ -338,7 +336,7 @@ namespace ELBELIA.UI
             PlayerConditionForegroundBrush = Player.ToConditionForegroundBrush();
             PlayerConditionBackgroundBrush = Player.ToConditionBackgroundBrush();
             PlayerQuality = (Player.Type != EGamePlayer.PassiveUserClub) ? Player.ToVisibleQualityString() : Player.ToPotentialString();
-            PlayerValue = (Player.Type == EGamePlayer.ActiveClub) ? Player.CurrentValue.ToMoneyString(false, false, true) : "-";
+            PlayerValue = (Player.Type == EGamePlayer.Active) ? Player.CurrentValue.ToMoneyString(false, false, true) : "-";
 
             if (Player.LoanClub != null)
             {
@@ -348,9 +346,9 @@ namespace ELBELIA.UI
             }
             else if (Player.ContractYears > 0)
             {
-                ContractWage = (Player.Type == EGamePlayer.ActiveClub) ? ((!Player.IsContractExpired) ? Player.ToContractWageString() : "") : GameLanguageService.Get("amateur");
-                ContractYears = (Player.Type == EGamePlayer.ActiveClub) ? ((!Player.IsContractExpired) ? Player.ToContractYearsString() : "") : "A";
-                ContractBrush = (Player.Type == EGamePlayer.ActiveClub) ? ((!Player.IsContractExpired) ? Player.ToContractBackgroundBrush() : Brushes.Transparent) : Brushes.White;
+                ContractWage = (Player.Type == EGamePlayer.Active) ? ((!Player.IsContractExpired) ? Player.ToContractWageString() : "") : GameLanguageService.Get("amateur");
+                ContractYears = (Player.Type == EGamePlayer.Active) ? ((!Player.IsContractExpired) ? Player.ToContractYearsString() : "") : "A";
+                ContractBrush = (Player.Type == EGamePlayer.Active) ? ((!Player.IsContractExpired) ? Player.ToContractBackgroundBrush() : Brushes.Transparent) : Brushes.White;
             }
 
             RefreshModel();

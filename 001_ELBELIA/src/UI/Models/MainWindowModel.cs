@@ -101,7 +101,7 @@ namespace ELBELIA.UI
 
         public void CompanyLinkClickAction()
         {
-            System.Diagnostics.Process.Start("http://www.product.example/");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("http://www.product.example/") { UseShellExecute = true });
         }
     }
 }

@@ -66,19 +66,19 @@ namespace ELBELIA.UI
             PlayerSurnameAndName = player.SurnameAndName;
             ClubControlModel = new LogoWithTextControlModel(Statistics.Club, "", false, false, 1);
 
-            if (Statistics.Position != EPlayerPosition.Goalkeeper)
+            if (Statistics.Position != EGamePlayerPosition.G)
             {
-                FirstStatisticsValue = Phase == EGamePhase.RegularSeason ? $"{Statistics.R_GP}" : $"{Statistics.P_GP}";
-                SecondStatisticsValue = Phase == EGamePhase.RegularSeason ? $"{Statistics.R_G}" : $"{Statistics.P_G}";
-                ThirdStatisticsValue = Phase == EGamePhase.RegularSeason ? $"{Statistics.R_A}" : $"{Statistics.P_A}";
-                FourthStatisticsValue = Phase == EGamePhase.RegularSeason ? $"{Statistics.R_TP}" : $"{Statistics.P_TP}";
+                FirstStatisticsValue = Phase == EGamePhase.Regular ? $"{Statistics.R_GP}" : $"{Statistics.P_GP}";
+                SecondStatisticsValue = Phase == EGamePhase.Regular ? $"{Statistics.R_G}" : $"{Statistics.P_G}";
+                ThirdStatisticsValue = Phase == EGamePhase.Regular ? $"{Statistics.R_A}" : $"{Statistics.P_A}";
+                FourthStatisticsValue = Phase == EGamePhase.Regular ? $"{Statistics.R_TP}" : $"{Statistics.P_TP}";
             }
             else
             {
-                FirstStatisticsValue = Phase == EGamePhase.RegularSeason ? $"{Statistics.R_GP}" : $"{Statistics.P_GP}";
-                SecondStatisticsValue = Phase == EGamePhase.RegularSeason ? $"{Statistics.R_GA}" : $"{Statistics.P_GA}";
-                ThirdStatisticsValue = Phase == EGamePhase.RegularSeason ? Statistics.R_GAA.ToGAAString() : Statistics.P_GAA.ToGAAString();
-                FourthStatisticsValue = Phase == EGamePhase.RegularSeason ? Statistics.R_SVS.ToSVSString() : Statistics.P_SVS.ToSVSString();
+                FirstStatisticsValue = Phase == EGamePhase.Regular ? $"{Statistics.R_GP}" : $"{Statistics.P_GP}";
+                SecondStatisticsValue = Phase == EGamePhase.Regular ? $"{Statistics.R_GA}" : $"{Statistics.P_GA}";
+                ThirdStatisticsValue = Phase == EGamePhase.Regular ? Statistics.R_GAA.ToGAAString() : Statistics.P_GAA.ToGAAString();
+                FourthStatisticsValue = Phase == EGamePhase.Regular ? Statistics.R_SVS.ToSVSString() : Statistics.P_SVS.ToSVSString();
             }
 
             BackgroundBrush = Index % 2 == 0 ? ColorTheme.GetBrush("brush-widget-item-default-background-light") : ColorTheme.GetBrush("brush-widget-item-default-background-dark");
@@ -126,9 +126,9 @@ namespace ELBELIA.UI
                 PlayerLabel = GameLanguageService.Get("player"),
                 ClubLabel = GameLanguageService.Get("club"),
                 GPShortLabel = GameLanguageService.Get("stats-gp-short"),
-                GShortLabel = StatisticsList.FirstOrDefault()?.Position != EPlayerPosition.Goalkeeper ? GameLanguageService.Get("stats-g-short") : GameLanguageService.Get("stats-ga-short"),
-                AShortLabel = StatisticsList.FirstOrDefault()?.Position != EPlayerPosition.Goalkeeper ? GameLanguageService.Get("stats-a-short") : GameLanguageService.Get("stats-gaa-short"),
-                TPShortLabel = StatisticsList.FirstOrDefault()?.Position != EPlayerPosition.Goalkeeper ? GameLanguageService.Get("stats-tp-short") : GameLanguageService.Get("stats-svs-short"),
+                GShortLabel = StatisticsList.FirstOrDefault()?.Position != EGamePlayerPosition.G ? GameLanguageService.Get("stats-g-short") : GameLanguageService.Get("stats-ga-short"),
+                AShortLabel = StatisticsList.FirstOrDefault()?.Position != EGamePlayerPosition.G ? GameLanguageService.Get("stats-a-short") : GameLanguageService.Get("stats-gaa-short"),
+                TPShortLabel = StatisticsList.FirstOrDefault()?.Position != EGamePlayerPosition.G ? GameLanguageService.Get("stats-tp-short") : GameLanguageService.Get("stats-svs-short"),
                 EmptyCollectionDescLabel = GameLanguageService.Get("no_players")
             };
 

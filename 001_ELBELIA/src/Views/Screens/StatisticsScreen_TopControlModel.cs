@@ -73,15 +73,15 @@ namespace ELBELIA.UI
                 PlayerSurnameAndName = player.SurnameAndName;
                 NationControlModel = new LogoWithTextControlModel(player.Nation, "", true, false, 1);
                 ClubControlModel = new LogoWithTextControlModel(Statistics.Club, "", false, false, 1);
-                if (Statistics.Position != EPlayerPosition.Goalkeeper)
+                if (Statistics.Position != EGamePlayerPosition.G)
                 {
                     StatisticsLabel = GameLanguageService.Get("stats-tp");
-                    StatisticsValue = Phase == EGamePhase.RegularSeason ? $"{Statistics.R_TP}" : $"{Statistics.P_TP}";
+                    StatisticsValue = Phase == EGamePhase.Regular ? $"{Statistics.R_TP}" : $"{Statistics.P_TP}";
                 }
                 else
                 {
                     StatisticsLabel = GameLanguageService.Get("stats-svs");
-                    StatisticsValue = Phase == EGamePhase.RegularSeason ? Statistics.R_SVS.ToSVSString() : Statistics.P_SVS.ToSVSString();
+                    StatisticsValue = Phase == EGamePhase.Regular ? Statistics.R_SVS.ToSVSString() : Statistics.P_SVS.ToSVSString();
                 }
             }
 
@@ -95,11 +95,11 @@ namespace ELBELIA.UI
         }
         public void PlayerWikiLinkClickAction()
         {
-            Process.Start("https://en.wikipedia.org/wiki/" + Statistics.Player.WikiKey);
+            Process.Start(new ProcessStartInfo("https://en.wikipedia.org/wiki/" + Statistics.Player.WikiKey) { UseShellExecute = true });
         }
         public void PlayerEliteProspectsLinkClickAction()
         {
-            Process.Start("https://www.eliteprospects.com/player/" + Statistics.Player.Key);
+            Process.Start(new ProcessStartInfo("https://www.eliteprospects.com/player/" + Statistics.Player.Key) { UseShellExecute = true });
         }
         #endregion
     }

@@ -6,9 +6,7 @@ using ELBELIA.RT.Database.Entities;
 using ELBELIA.RT.Services;
 using ELBELIA.Services;
 using ELBELIA.Services.Screen;
-using ELBELIA.UI.Pages;
 using RT.Shared;
-using RT.Shared.Database.Common;
 using System;
 using System.Linq;
 using System.Windows;
@@ -114,7 +112,7 @@ namespace ELBELIA.UI
             RunnerUpTrophyImageVisibility = Statistics.ClubStatistics.IsRunnerUp.ToVisibility();
             ThirdTrophyImageVisibility = Statistics.ClubStatistics.IsThird.ToVisibility();
 
-            LockInitialization();
+            UnlockInitialization();
         }
 
         #endregion Methods
@@ -299,7 +297,7 @@ namespace ELBELIA.UI
             foreach (var userStatistics in GameDatabaseService.GetUserStatisticsList()
                 .Where(x => x.ClubStatistics.IsWinner || x.ClubStatistics.IsRunnerUp || x.ClubStatistics.IsThird)
                 .OrderByDescending(x => x.ClubStatistics.League == null)
-                .OrderByDescending(x => x.ClubStatistics.IsWinner)
+                .ThenByDescending(x => x.ClubStatistics.IsWinner)
                 .ThenByDescending(x => x.ClubStatistics.IsRunnerUp)
                 .ThenByDescending(x => x.ClubStatistics.IsThird)
                 .ThenByDescending(x => x.ClubStatistics.League == null ? 100 : x.ClubStatistics.League.Quality)

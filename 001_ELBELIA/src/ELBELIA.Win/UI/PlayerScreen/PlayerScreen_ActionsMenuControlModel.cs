@@ -132,7 +132,7 @@ public class PlayerScreen_ActionsMenuControlModel : BaseModel
         
         LockInitialization();
 
-        Language = new(GameLanguageService.Get("menu"), GameLanguageService.Get("no_actions"));
+        Language = new LanguageModel<string>(GameLanguageService.Get("menu"), GameLanguageService.Get("no_actions"));
         
         SignContractButtonModel = new()
         {

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using ELBELIA.RT.Database.Common;
 using System.Windows;
 using System.Windows.Media;
 using ELBELIA.Common;
@@ -140,7 +141,7 @@ public class PlayerScreen_BasicInfoControlModel : BaseModel
         
         LockInitialization();
         
-        Language = new(GameLanguageService.Get("basic_info"));
+        Language = new LanguageModel<string>(GameLanguageService.Get("basic_info"));
         
         PlayerWikiLinkVisibility = (!string.IsNullOrEmpty(Player!.WikiKey)).ToVisibility();
         PlayerEliteProspectsLinkVisibility = (!Player.Generated).ToVisibility();
@@ -167,11 +168,11 @@ public class PlayerScreen_BasicInfoControlModel : BaseModel
     
     public void PlayerWikiLinkClickAction()
     {
-        Process.Start("https://en.wikipedia.org/wiki/" + (Player!.WikiKey ?? ""));
+        Process.Start(new ProcessStartInfo("https://en.wikipedia.org/wiki/" + (Player!.WikiKey ?? "")) { UseShellExecute = true });
     }
     
     public void PlayerEliteProspectsLinkClickAction()
     {
-        Process.Start("https://www.eliteprospects.com/player/" + (Player!.Key ?? ""));
+        Process.Start(new ProcessStartInfo("https://www.eliteprospects.com/player/" + (Player!.Key ?? "")) { UseShellExecute = true });
     }
 }

@@ -126,7 +126,7 @@ namespace ELBELIA.UI
             MatchesProgressValue = 0;
             MatchesProgressMax = 100;
 
-            LockInitialization();
+            UnlockInitialization();
         }
 
         public void ReportProgress(OverflowScreenProgress progress)
@@ -152,7 +152,7 @@ namespace ELBELIA.UI
             {
                 switch (ScreenMode)
                 {
-                    case EOverflowScreenMode.SeasonFlow:
+                    case EOverflowScreenMode.FullFlow:
                         try
                         {
                             await GameFlowService.ExecuteDays(CancellationTokenSource.Token, new Progress<OverflowScreenProgress>((progress) => ReportProgress(progress)));
@@ -281,7 +281,7 @@ namespace ELBELIA.UI
 
         public void CompanyLinkClickAction()
         {
-            Process.Start("http://game-studio.example/");
+            Process.Start(new ProcessStartInfo("http://game-studio.example/") { UseShellExecute = true });
         }
     }
 
@@ -414,7 +414,7 @@ namespace ELBELIA.UI
 
         public void CompanyLinkClickAction()
         {
-            Process.Start("http://game-studio.example/");
+            Process.Start(new ProcessStartInfo("http://game-studio.example/") { UseShellExecute = true });
         }
     }
 }

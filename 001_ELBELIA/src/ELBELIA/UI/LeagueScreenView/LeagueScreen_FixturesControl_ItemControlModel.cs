@@ -36,8 +36,8 @@ namespace ELBELIA.UI
             if (IsInitializationLocked) { return; }
             LockInitialization();
 
-            LeftClubControlModel = new(Match.HomeClub, "", showEmpty: false, isLeftAlign: true);
-            RightClubControlModel = new(Match.AwayClub, "", showEmpty: false, isLeftAlign: false);
+            LeftClubControlModel = new(Match.HomeClub, "", shortText: false, mirrored: true);
+            RightClubControlModel = new(Match.AwayClub, "", shortText: false, mirrored: false);
             Result = Match.Result.ToMatchResultString();
 
             BackgroundBrush = Match.HomeClub.IsUserClub || Match.AwayClub.IsUserClub ? ColorTheme.GetBrush("brush-user-background") : Index % 2 == 0 ? ColorTheme.GetBrush("brush-widget-item-default-background-light") : ColorTheme.GetBrush("brush-widget-item-default-background-dark");

@@ -33,7 +33,7 @@ namespace ELBELIA.UI
             LockInitialization();
 
             var mainStageEnd = GameLeagueService.GetMainStateEnd(League);
-            Language = new(GameLanguageService.Get("playoff"), GameLanguageService.Get("playoff_starting") + " " + mainStageEnd.ToDateString());
+            Language = new LanguageModel<string>(GameLanguageService.Get("playoff"), GameLanguageService.Get("playoff_starting") + " " + mainStageEnd.ToDateString());
             
             var firstRoundMatchupList = new List<GameClubStatistics>() { };
             var finalList = GameClubStatisticsService.OrderStatistics(StatisticsList.Where(x => x.P2 != 0));
@@ -41,7 +41,7 @@ namespace ELBELIA.UI
             firstRoundMatchupList.Add(finalList.Count == 2 ? finalList[1] : null);
 
             var semiFinalConferenceList = StatisticsList.Where(x => x.P4 != 0).OrderBy(x => x.Conference).ToList();
-            var semiFinalConference = semiFinalConferenceList.GroupBy(x => x.Conference).Select(x => GameClubStatisticsService.OrderStatistics(x, withoutConf: true));
+            var semiFinalConference = semiFinalConferenceList.GroupBy(x => x.Conference).Select(x => GameClubStatisticsService.OrderStatistics(x, semi_final: true));
             var semiFinalCount = 0;
             if (semiFinalConferenceList.Count() == 4)
                 foreach (var conference in semiFinalConference)
@@ -60,7 +60,7 @@ namespace ELBELIA.UI
             }
             
             var quarterFinalConferenceList = StatisticsList.Where(x => x.P8 != 0).OrderBy(x => x.Conference).ToList();
-            var quarterFinalConference = quarterFinalConferenceList.GroupBy(x => x.Conference).Select(x => GameClubStatisticsService.OrderStatistics(x, withoutSem: true));
+            var quarterFinalConference = quarterFinalConferenceList.GroupBy(x => x.Conference).Select(x => GameClubStatisticsService.OrderStatistics(x, quarter_final: true));
             var quarterFinalCount = 0;
             if (quarterFinalConferenceList.Count() == 8)
                 foreach (var conference in quarterFinalConference)
@@ -91,7 +91,7 @@ namespace ELBELIA.UI
             }
             
             var roundOf16ConferenceList = StatisticsList.Where(x => x.P16 != 0).OrderBy(x => x.Conference).ToList();
-            var roundOf16Conference = roundOf16ConferenceList.GroupBy(x => x.Conference).Select(x => GameClubStatisticsService.OrderStatistics(x, withoutQuat: true));
+            var roundOf16Conference = roundOf16ConferenceList.GroupBy(x => x.Conference).Select(x => GameClubStatisticsService.OrderStatistics(x, half_final: true));
             var roundOf16Count = 0;
             if (roundOf16ConferenceList.Count() == 16)
                 foreach (var conference in roundOf16Conference)
@@ -137,7 +137,7 @@ namespace ELBELIA.UI
 
             AlternativeControlsVisibility = (ItemControlModelCollection.Count == 0).ToVisibility();
             
-            LockInitialization();
+            UnlockInitialization();
         }
         #endregion
 

@@ -41,8 +41,8 @@ namespace ELBELIA.UI
             if (IsInitializationLocked) { return; }
             LockInitialization();
 
-            LeftClubControlModel = new(LeftStatistics.Club, "", showEmpty: false, isLeftAlign: true);
-            RightClubControlModel = new(RightStatistics.Club, "", showEmpty: false, isLeftAlign: false);
+            LeftClubControlModel = new(LeftStatistics.Club, "", shortText: false, mirrored: true);
+            RightClubControlModel = new(RightStatistics.Club, "", shortText: false, mirrored: false);
 
             if (Index >= 7 && Index <= 14)
             {

@@ -110,8 +110,8 @@ namespace ELBELIA.UI
 
             this.Position = $"{this.Index + 1}.";
             this.ClubControlModel = new LogoWithTextControlModel(this.Statistics.Club, "");
-            this.ClubControlModel.Text += this.Statistics.Conference != EGameClubConference.None ? $" {this.Statistics.Conference}" : "";
-            this.ClubControlModel.Text += this.Statistics.Division != EGameClubDivision.None ? $" {this.Statistics.Division}" : "";
+            this.ClubControlModel.Text += this.Statistics.Conference != EGameClubConference.NotSet ? $" {this.Statistics.Conference}" : "";
+            this.ClubControlModel.Text += this.Statistics.Division != EGameClubDivision.NotSet ? $" {this.Statistics.Division}" : "";
             this.GP = $"{this.Statistics.PO_GP}";
             this.W = $"{this.Statistics.PO_W}";
             this.OTW = $"{this.Statistics.PO_OTW}";
@@ -205,7 +205,7 @@ namespace ELBELIA.UI
                 if (minorLeaguePlayoutStatistics != null)
                     statisticsList.AddRange(minorLeaguePlayoutStatistics);
 
-                statisticsList = GameClubStatisticsService.OrderStatistics(statisticsList, po: true);
+                statisticsList = GameClubStatisticsService.OrderStatistics(statisticsList, playout: true);
             }
 
             List<LeagueScreen_PlayoutTableControl_ItemControlModel> itemControlModelList = new List<LeagueScreen_PlayoutTableControl_ItemControlModel>();

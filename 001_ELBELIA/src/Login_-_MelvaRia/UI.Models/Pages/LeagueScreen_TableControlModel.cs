@@ -260,7 +260,7 @@ namespace ELBELIA.UI
             Int32 conferenceIndexB = 0;
             List<LeagueScreen_TableControl_ItemControlModel> itemControlModelList = new List<LeagueScreen_TableControl_ItemControlModel>();
             for (Int32 i = 0; i < this.StatisticsList.Count; i++) {
-                Int32 iConference = this.StatisticsList[i].Conference == EGameClubConference.None ? 0 : this.StatisticsList[i].Conference == EGameClubConference.A ? conferenceIndexA : conferenceIndexB;
+                Int32 iConference = this.StatisticsList[i].Conference == EGameClubConference.NotSet ? 0 : this.StatisticsList[i].Conference == EGameClubConference.A ? conferenceIndexA : conferenceIndexB;
                 conferenceIndexA += this.StatisticsList[i].Conference == EGameClubConference.A ? 1 : 0;
                 conferenceIndexB += this.StatisticsList[i].Conference == EGameClubConference.B ? 1 : 0;
                 itemControlModelList.Add(new LeagueScreen_TableControl_ItemControlModel(i, iConference, this.StatisticsList[i], this.StatisticsList.Count, this.PlayoffCount, this.PlayoutCount, this.RelegationCount));

@@ -4,7 +4,6 @@ using ELBELIA.RT;
 using ELBELIA.Common;
 using ELBELIA.RT.Database.Entities;
 using System.Windows;
-using ELBELIA.RT.Audio;
 
 namespace ELBELIA.UI
 {

@@ -1,4 +1,3 @@
-using HM.Match;
 using System.Windows.Controls;
 
 namespace ELBELIA.UI

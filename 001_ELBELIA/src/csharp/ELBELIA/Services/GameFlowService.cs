@@ -36,7 +36,7 @@ namespace ELBELIA.Services
                 stop = false;
                 stop |= GameFlowService.AfterDay(progress);
                 GameDatabaseService.Constants.CurrentDate = GameDatabaseService.Constants.CurrentDate.AddDays(1);
-                progress?.Report(new OverflowScreenProgress(Extensions.ToDateString(GameDatabaseService.Constants.CurrentDate)));
+                progress?.Report(new OverflowScreenProgress(RT.Extensions.ToDateString(GameDatabaseService.Constants.CurrentDate)));
 
                 await Task.Delay(1).ConfigureAwait(false);
                 stop |= GameFlowService.BeforeDay();
@@ -174,13 +174,13 @@ namespace ELBELIA.Services
             Parallel.ForEach(gameNationMatches, new ParallelOptions { MaxDegreeOfParallelism = GetMaxDegreeOfParallelism() }, match =>
             {
                 GameNationMatchService.QuickMatch(match);
-                progress?.Report(new OverflowScreenProgress(Extensions.ToDateString(GameDatabaseService.Constants.CurrentDate), ++finished, count, Math.Round(sw.Elapsed.TotalMilliseconds / finished / 1000, 3).ToString()));
+                progress?.Report(new OverflowScreenProgress(RT.Extensions.ToDateString(GameDatabaseService.Constants.CurrentDate), Interlocked.Increment(ref finished), count, Math.Round(sw.Elapsed.TotalMilliseconds / finished / 1000, 3).ToString()));
             });
 
             Parallel.ForEach(gameClubMatches, new ParallelOptions { MaxDegreeOfParallelism = GetMaxDegreeOfParallelism() }, match =>
             {
                 GameClubMatchService.QuickMatch(match);
-                progress?.Report(new OverflowScreenProgress(Extensions.ToDateString(GameDatabaseService.Constants.CurrentDate), ++finished, count, Math.Round(sw.Elapsed.TotalMilliseconds / finished / 1000, 3).ToString()));
+                progress?.Report(new OverflowScreenProgress(RT.Extensions.ToDateString(GameDatabaseService.Constants.CurrentDate), Interlocked.Increment(ref finished), count, Math.Round(sw.Elapsed.TotalMilliseconds / finished / 1000, 3).ToString()));
             });
         }
     }

@@ -1,7 +1,6 @@
 using System.Windows.Media;
 using ELBELIA.RT;
 using ELBELIA.RT.Services;
-using ELBELIA.RT.Models;
 using ELBELIA.RT.Database.Entities;
 using ELBELIA.RT.Database;
 using System.Collections.Generic;
@@ -70,7 +69,7 @@ namespace ELBELIA.UI
 
             LockInitialization();
 
-            Language = new ab<string>(GameLanguageService.Get("sponsors"));
+            Language = new LanguageModel<string>(GameLanguageService.Get("sponsors"));
 
             ClubImage = GameDatabaseService.User.Club.Image;
             ClubForegroundBrush = GameDatabaseService.User.Club.ForegroundColorBrush;

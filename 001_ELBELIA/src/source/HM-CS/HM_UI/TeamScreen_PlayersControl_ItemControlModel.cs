@@ -2,7 +2,7 @@ using ELBELIA.Common;
 using ELBELIA.RT.Database;
 using ELBELIA.RT.Database.Common;
 using ELBELIA.RT.Database.Entities;
-using ELBELIA.RT.Extensions;
+using static ELBELIA.RT.Extensions;
 using ELBELIA.RT.Services;
 using ELBELIA.Services;
 using ELBELIA.Services.Screen;
@@ -484,7 +484,7 @@ namespace ELBELIA.UI
 			LockInitialization();
 
 			Boolean isUserClubMatchForCurrentDate_InProgress = GameDatabaseService.IsUserClubMatchForCurrentDateInProgress();
-			if (ScreenMode == ETeamScreenMode.Squad)
+			if (ScreenMode != ETeamScreenMode.Draft)
 			{
 				ControlsOpacity = 1;
 				FormationBasicControlsVisibility = Visibility.Collapsed;
@@ -570,7 +570,7 @@ namespace ELBELIA.UI
 			{
 				if (Player.CurrentClub != null)
 				{
-					var leagueInfo = Player.Age <= 18 ? GameLanguageService.Get("u18") : Player.Age <= 20 ? GameLanguageService.Get("u20") : Player.CurrentClub.League.Schedule == EGameLeagueSchedule.UniversityLeague ? GameLanguageService.Get("university") : GameLanguageService.Get("lower_leagues");
+					var leagueInfo = Player.Age <= 18 ? GameLanguageService.Get("u18") : Player.Age <= 20 ? GameLanguageService.Get("u20") : Player.CurrentClub.League.Schedule == EGameLeagueSchedule.World ? GameLanguageService.Get("university") : GameLanguageService.Get("lower_leagues");
 					ClubControlModel = new LogoWithTextControlModel();
 					OtherClubInfo = ClubVisibility == Visibility.Visible ? $"({leagueInfo.ToLower()})" : "";
 				}
@@ -598,11 +598,11 @@ namespace ELBELIA.UI
 				}
 			}
 
-			var gamePlayerStatistics = GameDatabaseService.GetPlayerStatistics(Player, Player.CurrentClub, season: GameDatabaseService.Constants.CurrentSeasonYear);
+			var gamePlayerStatistics = GameDatabaseService.GetPlayerStatistics(Player, Player.CurrentClub, seasonYear: GameDatabaseService.Constants.CurrentSeasonYear);
 			if(gamePlayerStatistics != null)
 			{
 				FourthStatisticsValue = $"{gamePlayerStatistics.RaP_GP}";
-				if (gamePlayerStatistics.Position != EGamePlayerPosition.Goalie)
+				if (gamePlayerStatistics.Position != EGamePlayerPosition.G)
 				{
 					ThirdStatisticsValue = $"{gamePlayerStatistics.RaP_G}";
 					SecondStatisticsValue = $"{gamePlayerStatistics.RaP_A}";
@@ -658,7 +658,7 @@ namespace ELBELIA.UI
 
 		public void RefreshModel()
 		{
-			if (IsInitializationLocked) return;
+			if (IsRefreshLocked) return;
 			LockRefresh();
 
 			Boolean isUserClubMatchForCurrentDate_InProgress = GameDatabaseService.IsUserClubMatchForCurrentDateInProgress();

@@ -1,5 +1,4 @@
 using ELBELIA.Common;
-using HM.Controls;
 using System.Linq;
 using System.Windows;
 
@@ -135,7 +134,7 @@ namespace ELBELIA.UI
 			BannerModel = new UserBannerModel();
 			BannerModel.FacilitiesButtonModel.IsEnabled = false;
 			
-			StadiumControlModel = ScreenMode == EFacilitiesScreenMode.Main ? new(this, Visibility.Visible) : new();
+			StadiumControlModel = ScreenMode == EFacilitiesScreenMode.Info ? new(this, Visibility.Visible) : new();
 
 			var fIndex = 0;
 			switch (ScreenMode)

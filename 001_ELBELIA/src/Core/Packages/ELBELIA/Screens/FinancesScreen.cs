@@ -1,5 +1,4 @@
 using ELBELIA.Common;
-using HM.Controls;
 using ELBELIA.RT;
 using ELBELIA.RT.Database;
 using ELBELIA.RT.Services;

@@ -1,4 +1,5 @@
 using ELBELIA.Common;
+using ELBELIA.RT.Services;
 using ELBELIA.RT;
 using ELBELIA.RT.Database;
 using RT.Shared;
@@ -75,7 +76,7 @@ namespace ELBELIA.UI
 			LockInitialization();
 
 
-			Language = new
+			Language = new LanguageModel<string>
 			(
 				key1: GameLanguageService.Get("january-short"),
 				key2: GameLanguageService.Get("february-short"),
@@ -105,10 +106,10 @@ namespace ELBELIA.UI
 
 
 			var minMoney = allMonies.Min();
-			MinMoney = minMoney.ToMoneyString(withMin: false, withQuad: true);
+			MinMoney = minMoney.ToMoneyString(monthly: false, rounded: true);
 
 			var maxMoney = allMonies.Max();
-			MaxMoney = maxMoney.ToMoneyString(withMin: false, withQuad: true);
+			MaxMoney = maxMoney.ToMoneyString(monthly: false, rounded: true);
 
 
 			YArray = new int[12];

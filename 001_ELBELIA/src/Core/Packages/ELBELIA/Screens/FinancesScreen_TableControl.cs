@@ -1,5 +1,4 @@
 using ELBELIA.Common;
-using HM.Controls;
 using ELBELIA.RT;
 using ELBELIA.RT.Database;
 using ELBELIA.RT.Database.Common;
@@ -106,7 +105,7 @@ namespace ELBELIA.UI
 			LockInitialization();
 
 
-			Language = new
+			Language = new LanguageModel<string>
 			(
 				GameLanguageService.Get("month"),
 				GameLanguageService.Get("season")
@@ -126,6 +125,7 @@ namespace ELBELIA.UI
 			{
 				EGameFinancesDiary.Wages,
 				EGameFinancesDiary.TransfersMinus,
+				EGameFinancesDiary.Upgrades,
 			};
 
 

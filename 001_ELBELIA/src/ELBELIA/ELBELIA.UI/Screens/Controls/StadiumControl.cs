@@ -159,7 +159,7 @@ namespace ELBELIA.UI
                     ? ColorTheme.GetBrush("brush-toolbar-finances-positive-background")
                     : ColorTheme.GetBrush("brush-widget-panel-background"));
                 FacilityText = (facilityMonthlyIncome > 0
-                    ? facilityMonthlyIncome.ToMoneyString(showPlusSign: true, shortFormat: true, showMonthShortName: true)
+                    ? facilityMonthlyIncome.ToMoneyString(plusminus: true, rounded: true, monthly: true)
                     : GameFacilityService.GetFacilityName(gameFacility.Type));
                 FacilityIcon = GameFacilityService.GetFacilityIconUri(gameFacility.Type);
                 FacilityStarVisibilityArray = new Visibility[]

@@ -64,7 +64,7 @@ namespace ELBELIA.UI
             if (IsInitializationLocked) return;
             LockInitialization();
 
-            Language = new at<string, string>(GameLanguageService.Get("next_matches"), GameLanguageService.Get("no_matches"));
+            Language = new LanguageModel<string>(GameLanguageService.Get("next_matches"), GameLanguageService.Get("no_matches"));
 
             var itemControlModelCollection = new List<TeamScreen_NationMatchesControl_ItemControlModel>();
 

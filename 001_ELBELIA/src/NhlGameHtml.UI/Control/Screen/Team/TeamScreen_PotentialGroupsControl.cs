@@ -48,7 +48,7 @@ namespace ELBELIA.UI
             if (IsInitializationLocked) return;
             LockInitialization();
 
-            Language = new ab<string>(GameLanguageService.Get("players"));
+            Language = new LanguageModel<string>(GameLanguageService.Get("players"));
             var itemControlModelCollection = new List<TeamScreen_PotentialGroupsControl_ItemControlModel>()
             {
                 new TeamScreen_PotentialGroupsControl_ItemControlModel(EGamePlayerPotential.A, PlayerList),

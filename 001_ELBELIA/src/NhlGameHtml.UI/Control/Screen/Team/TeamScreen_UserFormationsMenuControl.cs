@@ -41,7 +41,7 @@ namespace ELBELIA.UI
         {
             if (IsInitializationLocked) return;
             LockInitialization();
-            Language = new ab<string>(GameLanguageService.Get("formations"));
+            Language = new LanguageModel<string>(GameLanguageService.Get("formations"));
             AutoFormationsButtonModel = new ButtonModel()
             {
                 Text = GameLanguageService.Get("auto"),

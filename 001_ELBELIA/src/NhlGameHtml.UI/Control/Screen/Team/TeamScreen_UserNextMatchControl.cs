@@ -95,7 +95,7 @@ namespace ELBELIA.UI
         {
             if (IsInitializationLocked) return;
             LockInitialization();
-            Language = new ab<string>(GameLanguageService.Get("next_match"));
+            Language = new LanguageModel<string>(GameLanguageService.Get("next_match"));
             DateLabel = Match.Date.ToDateString();
             var club = Match.HomeClub.IsUserClub ? Match.AwayClub : Match.HomeClub;
             var placement = 0;

@@ -83,7 +83,7 @@ namespace ELBELIA.UI
             if (IsInitializationLocked) return;
             LockInitialization();
 
-            Language = new Bilanguage<string, string>(GameLanguageService.Get("messages"), GameLanguageService.Get("no_messages"));
+            Language = new LanguageModel<string>(GameLanguageService.Get("messages"), GameLanguageService.Get("no_messages"));
 
             AlternativeControlsVisibility = (MessageList.Count == 0).ToVisibility();
 

@@ -52,13 +52,13 @@ namespace ELBELIA.UI {
             UsePagging = usePagging;
             PaggingControlsVisibility = usePagging.ToVisibility();
             IsPriorButtonEnabled = PlayerList?.Count > 0 && CurrentPage > 0;
-            IsNextButtonEnabled = PlayerList?.Count > 0 && CurrentPage < PlayerList.Count / PAGE_SIZE;
+            IsNextButtonEnabled = PlayerList?.Count > 0 && CurrentPage < (PlayerList.Count - 1) / PAGE_SIZE;
         }
 
         public bool PriorPage() {
             CurrentPage--;
             IsPriorButtonEnabled = PlayerList?.Count > 0 && CurrentPage > 0;
-            IsNextButtonEnabled = PlayerList?.Count > 0 && CurrentPage < PlayerList.Count / PAGE_SIZE;
+            IsNextButtonEnabled = PlayerList?.Count > 0 && CurrentPage < (PlayerList.Count - 1) / PAGE_SIZE;
 
             if (CurrentPage < 0) {
                 CurrentPage = 0;
@@ -71,10 +71,10 @@ namespace ELBELIA.UI {
         public bool NextPage() {
             CurrentPage++;
             IsPriorButtonEnabled = PlayerList?.Count > 0 && CurrentPage > 0;
-            IsNextButtonEnabled = PlayerList?.Count > 0 && CurrentPage < PlayerList.Count / PAGE_SIZE;
+            IsNextButtonEnabled = PlayerList?.Count > 0 && CurrentPage < (PlayerList.Count - 1) / PAGE_SIZE;
 
-            if (CurrentPage > PlayerList.Count / PAGE_SIZE) {
-                CurrentPage = PlayerList.Count / PAGE_SIZE;
+            if (CurrentPage > (PlayerList.Count - 1) / PAGE_SIZE) {
+                CurrentPage = (PlayerList.Count - 1) / PAGE_SIZE;
                 return false;
             }
 

@@ -100,7 +100,7 @@ namespace ELBELIA.UI
 
         public void CompanyLinkClickAction()
         {
-            Process.Start("https://www.facebook.com/examplegame");
+            Process.Start(new ProcessStartInfo("https://www.facebook.com/examplegame") { UseShellExecute = true });
         }
 
         #endregion

@@ -232,7 +232,7 @@ namespace ELBELIA.UI
 
         public void CompanyLinkClickAction()
         {
-            Process.Start("http://game-site.example/");
+            Process.Start(new ProcessStartInfo("http://game-site.example/") { UseShellExecute = true });
         }
 
         #endregion

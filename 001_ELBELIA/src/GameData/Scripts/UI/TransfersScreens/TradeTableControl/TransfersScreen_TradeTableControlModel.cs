@@ -73,7 +73,7 @@ namespace ELBELIA.UI
             }
             LockInitialization();
 
-            Language = new
+            Language = new LanguageModel<string>
             (
                 GameLanguageService.Get("position-short"),
                 GameLanguageService.Get("player"),

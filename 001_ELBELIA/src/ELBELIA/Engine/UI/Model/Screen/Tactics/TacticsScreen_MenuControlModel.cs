@@ -1,5 +1,4 @@
 using ELBELIA.Common;
-using HM.Engine.Resource;
 using ELBELIA.RT.Services;
 
 namespace ELBELIA.UI
@@ -39,7 +38,7 @@ namespace ELBELIA.UI
             if(IsInitializationLocked) return;
             LockInitialization();
 
-            Language = new Language($"{GameLanguageService.Get($"formations")}");
+            Language = new LanguageModel<string>($"{GameLanguageService.Get($"formations")}");
             BasicFormationsButtonModel = new() { Text = GameLanguageService.Get($"basic_formations"), DarkBrush = ScreenMode == ETacticsScreenMode.SpecialFormationsInfo ? ColorTheme.GetBrush("brush-standart_button-secondary_action-background") : ColorTheme.GetBrush("brush-standart_button-primary_action-background"), LightBrush = ScreenMode == ETacticsScreenMode.SpecialFormationsInfo ? ColorTheme.GetBrush("brush-standart_button-secondary_action-background-hover") : ColorTheme.GetBrush("brush-standart_button-primary_action-background-hover") };
             SpecialFormationsButtonModel = new() { Text = GameLanguageService.Get($"special_formations"), DarkBrush = ScreenMode == ETacticsScreenMode.SpecialFormationsInfo ? ColorTheme.GetBrush("brush-standart_button-primary_action-background") : ColorTheme.GetBrush("brush-standart_button-secondary_action-background"), LightBrush = ScreenMode == ETacticsScreenMode.SpecialFormationsInfo ? ColorTheme.GetBrush("brush-standart_button-primary_action-background-hover") : ColorTheme.GetBrush("brush-standart_button-secondary_action-background-hover") };
 

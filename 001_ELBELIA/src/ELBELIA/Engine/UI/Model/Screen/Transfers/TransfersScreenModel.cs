@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using ELBELIA.Common;
-using HM.Engine.Resource;
-using HM.Engine.Transfer;
 using ELBELIA.RT.Database;
+using ELBELIA.RT.Database.Common;
 using ELBELIA.RT.Database.Entities;
 using ELBELIA.RT.Services;
 using MoreLinq;
@@ -87,7 +86,7 @@ namespace ELBELIA.UI
             if(IsInitializationLocked) return;
             LockInitialization();
 
-            Language = new Language($"({GameLanguageService.Get($"all")})".ToLower());
+            Language = new LanguageModel<string>($"({GameLanguageService.Get($"all")})".ToLower());
             ToolbarModel = new ToolbarModel();
             BannerModel = new UserBannerModel();
             BannerModel.TransfersButtonModel.IsEnabled = false;
@@ -106,7 +105,7 @@ namespace ELBELIA.UI
             {
                 GameNation nation = SelectedNation;
                 NationList = [];
-                if (GameDatabaseService.User.Club.League.Schedule == EGameClubSchedule.Inactive)
+                if (GameDatabaseService.User.Club.League.Schedule == EGameLeagueSchedule.World)
                     NationList.Add(GameDatabaseService.User.Club.League.Nation);
                 else
                     GameDatabaseService.GetLeagueNationList().OrderBy(x => x.CurrentName).ForEach(x => NationList.Add(x));
@@ -120,10 +119,10 @@ namespace ELBELIA.UI
             {
                 GameLeague league = SelectedLeague;
                 LeagueList = [];
-                if (GameDatabaseService.User.Club.League.Schedule == EGameClubSchedule.Inactive)
+                if (GameDatabaseService.User.Club.League.Schedule == EGameLeagueSchedule.World)
                     LeagueList.Add(GameDatabaseService.User.Club.League);
                 else
-                    GameDatabaseService.GetLeagueList(SelectedNation).Where(x => x.Schedule != EGameClubSchedule.Inactive).OrderByDescending(x => x.MaxQuality).ForEach(x => LeagueList.Add(x));
+                    GameDatabaseService.GetLeagueList(SelectedNation).Where(x => x.Schedule != EGameLeagueSchedule.World).OrderByDescending(x => x.MaxQuality).ForEach(x => LeagueList.Add(x));
                 GameLeague newSelectedLeague = LeagueList.FirstOrDefault(x => x.Id == league?.Id);
                 if(newSelectedLeague == null)
                     newSelectedLeague = LeagueList.FirstOrDefault(x => x.Id == GameDatabaseService.User.Club.League.Id);

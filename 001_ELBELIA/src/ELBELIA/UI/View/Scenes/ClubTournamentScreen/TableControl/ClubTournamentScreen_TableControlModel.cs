@@ -76,7 +76,7 @@ namespace ELBELIA.UI {
                 GameLanguageService.Get("stats-gpm-short"),
                 GameLanguageService.Get("stats-tp-short"));
 
-            var statisticsList = OrderStatistics(StatisticsList.Where(x => x.Tournament == Tournament && x.TournamentGroup == TournamentGroup), false, false, false, false, false);
+            var statisticsList = GameClubStatisticsService.OrderStatistics(StatisticsList.Where(x => x.Tournament == Tournament && x.TournamentGroup == TournamentGroup), false, false, false, false, false);
             var itemModelList = new List<ClubTournamentScreen_TableControl_ItemControlModel>();
             for (var i = 0; i < statisticsList.Count; i++) {
                 itemModelList.Add(new ClubTournamentScreen_TableControl_ItemControlModel(i, statisticsList[i], statisticsList.Count, PlayoffCount, RelegationCount));
