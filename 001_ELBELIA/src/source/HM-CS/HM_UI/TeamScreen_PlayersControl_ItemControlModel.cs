@@ -484,7 +484,7 @@ namespace ELBELIA.UI
 			LockInitialization();
 
 			Boolean isUserClubMatchForCurrentDate_InProgress = GameDatabaseService.IsUserClubMatchForCurrentDateInProgress();
-			if (ScreenMode != ETeamScreenMode.Draft)
+			if (ScreenMode == ETeamScreenMode.Search)
 			{
 				ControlsOpacity = 1;
 				FormationBasicControlsVisibility = Visibility.Collapsed;
