@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace ELBELIA.UI
+{
+    public partial class MessagesScreen : UserControl
+    {
+        public MessagesScreenModel Model => DataContext as MessagesScreenModel;
+
+        public MessagesScreen() => InitializeComponent();
+    }
+}
