@@ -218,4 +218,13 @@ namespace ELBELIA.UI
 
         #endregion Methods
     }
+
+    public partial class LogoWithTextControl : System.Windows.Controls.UserControl
+    {
+        public LogoWithTextControlModel Model => DataContext as LogoWithTextControlModel;
+
+        public LogoWithTextControl() => InitializeComponent();
+
+        private void Link_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.LinkClickAction();
+    }
 }

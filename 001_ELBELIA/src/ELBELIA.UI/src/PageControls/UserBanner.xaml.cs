@@ -464,4 +464,25 @@ namespace ELBELIA.UI
 
         #endregion Methods
     }
+
+    public partial class UserBanner : System.Windows.Controls.UserControl
+    {
+        public UserBannerModel Model => DataContext as UserBannerModel;
+
+        public UserBanner() => InitializeComponent();
+
+        private void UserClubLink_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.UserClubLinkClickAction();
+        private void MessagesButton_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.MessagesButtonClickAction();
+        private void RosterButton_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.RosterButtonClickAction();
+        private void SearchButton_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.SearchButtonClickAction();
+        private void DraftButton_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.DraftButtonClickAction();
+        private void TacticsButton_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.TacticsButtonClickAction();
+        private void TransfersButton_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.TransfersButtonClickAction();
+        private void StatisticsButton_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.StatisticsButtonClickAction();
+        private void LeaguesButton_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.LeaguesButtonClickAction();
+        private void ClubTournamentsButton_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.ClubTournamentsButtonClickAction();
+        private void NationTournamentsButton_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.NationTournamentsButtonClickAction();
+        private void FinancesButton_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.FinancesButtonClickAction();
+        private void FacilitiesButton_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => Model.FacilitiesButtonClickAction();
+    }
 }

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace ELBELIA.UI
+{
+    public partial class UserBannerTrophy : UserControl
+    {
+        public UserBannerTrophyModel Model => DataContext as UserBannerTrophyModel;
+
+        public UserBannerTrophy() => InitializeComponent();
+    }
+}
