@@ -13,10 +13,6 @@ namespace ELBELIA.UI
 
         private void PlayerLink_MouseRightButtonDown(object sender, MouseButtonEventArgs e) => Model.PlayerLinkClickAction(false);
 
-        private void NationLink_MouseLeftButtonDown(object sender, MouseButtonEventArgs e) => Model.NationLinkClickAction();
-
-        private void ClubLink_MouseLeftButtonDown(object sender, MouseButtonEventArgs e) => Model.ClubLinkClickAction();
-
         private void DraftButton_MouseLeftButtonDown(object sender, MouseButtonEventArgs e) => Model.DraftButtonClickAction();
     }
 }
