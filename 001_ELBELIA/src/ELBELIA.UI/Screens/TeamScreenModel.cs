@@ -243,7 +243,11 @@ namespace ELBELIA.UI
                 ? new TeamScreen_NationMatchesControlModel(Nation, GameDatabaseService.GetNationMatchList(seasonYear, Nation, false).Take(10).ToList(), GameDatabaseService.GetNationStatisticsList(seasonYear))
                 : new TeamScreen_NationMatchesControlModel();
 
-            // Draft
+            // Draft (the picks' order is set once, when the draft day's draft opens)
+            if (ScreenMode == ETeamScreenMode.Draft && GameDatabaseService.Constants.IsDraftDay)
+            {
+                GameDraftService.SetDraftPicksPosition();
+            }
             DraftMenuControlModel = new TeamScreen_DraftMenuControlModel((ScreenMode == ETeamScreenMode.Draft).ToVisibility());
             DraftPicksControlModel = ScreenMode == ETeamScreenMode.Draft
                 ? new TeamScreen_DraftPicksControlModel(GameDatabaseService.GetDraftPickList(seasonYear))
@@ -286,7 +290,7 @@ namespace ELBELIA.UI
                     var seasonYear = GameDatabaseService.Constants.CurrentSeasonYear;
                     return GameDatabaseService.GetActiveOrPassiveDraftPlayerList()
                         .Where(x => x.BirthDate.Year == GameDraftService.GetDraftYear())
-                        .Where(x => x.DraftSeasonYear == seasonYear || (x.DraftSeasonYear == 0 && (x.ContractClub == null || x.ContractClub.League.Schedule == EGameLeagueSchedule.World)))
+                        .Where(x => x.DraftSeasonYear == seasonYear || (x.DraftSeasonYear == 0 && (x.ContractClub == null || x.ContractClub.League.Schedule != EGameLeagueSchedule.NHL)))
                         .OrderBy(x => x.DraftClub != null)
                         .ThenBy(x => x.DraftPosition)
                         .ThenByDescending(x => x.DraftScore)

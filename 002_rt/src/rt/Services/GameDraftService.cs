@@ -116,7 +116,7 @@ namespace ELBELIA.RT.Services
             var playerList = GameDatabaseService.GetActiveOrPassiveDraftPlayerList()
                 .Where(x => x.BirthDate.Year == draftYear)
                 .Where(x => x.DraftSeasonYear == 0)
-                .Where(x => x.ContractClub == null || x.ContractClub.League.Schedule == EGameLeagueSchedule.World)
+                .Where(x => x.ContractClub == null || x.ContractClub.League.Schedule != EGameLeagueSchedule.NHL)
                 .OrderByDescending(x => x.DraftScore)
                 .ToList();
 
@@ -147,7 +147,7 @@ namespace ELBELIA.RT.Services
             var playerList = GameDatabaseService.GetActiveOrPassiveDraftPlayerList()
                 .Where(x => x.BirthDate.Year == draftYear)
                 .Where(x => x.DraftSeasonYear == 0)
-                .Where(x => x.ContractClub == null || x.ContractClub.League.Schedule == EGameLeagueSchedule.World)
+                .Where(x => x.ContractClub == null || x.ContractClub.League.Schedule != EGameLeagueSchedule.NHL)
                 .OrderByDescending(x => x.DraftScore)
                 .ToList();
             var draftPick = GameDatabaseService.GetDraftPickList(GameDatabaseService.Constants.CurrentSeasonYear).FirstOrDefault();
@@ -172,7 +172,7 @@ namespace ELBELIA.RT.Services
             var playerList = GameDatabaseService.GetActiveOrPassiveDraftPlayerList()
                 .Where(x => x.BirthDate.Year == draftYear)
                 .Where(x => x.DraftSeasonYear == 0)
-                .Where(x => x.ContractClub == null || x.ContractClub.League.Schedule == EGameLeagueSchedule.World)
+                .Where(x => x.ContractClub == null || x.ContractClub.League.Schedule != EGameLeagueSchedule.NHL)
                 .OrderByDescending(x => x.Quality)
                 .ToList();
 
