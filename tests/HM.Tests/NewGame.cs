@@ -24,6 +24,7 @@ namespace HM.Tests
             Directory.CreateDirectory(GameDatabaseService.DEFAULT_SAVES_PATH);
             GameSettingsService.Caching = true;
             GameSettingsService.AutomaticMode = false;
+            GameSettingsService.Load();
             LoadLanguages();
 
             // MainScreenModel.NewGameButtonClickAction

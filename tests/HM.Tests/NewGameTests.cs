@@ -2,6 +2,7 @@ using System.Linq;
 using ELBELIA.RT.Database;
 using ELBELIA.RT.Database.Entities;
 using ELBELIA.RT.Services;
+using ELBELIA.Services;
 using Xunit;
 
 namespace HM.Tests
@@ -40,11 +41,14 @@ namespace HM.Tests
 
             Assert.True(match.HomeClub.IsUserClub || match.AwayClub.IsUserClub);
             Assert.Equal(userClub.Id, GameDatabaseService.User.Club.Id);
-            var season = GameDatabaseService.Constants.CurrentSeasonYear;
-            var played = GameDatabaseService.GetLeagueList().SelectMany(x => GameDatabaseService.GetClubMatchList(x, season)).Where(x => x.WasPlayed).ToList();
-            Assert.NotEmpty(played);
-            Assert.All(played, x => Assert.NotNull(x.Result));
-            Assert.DoesNotContain(played, x => x.HomeClub.IsUserClub || x.AwayClub.IsUserClub);
+            var today = GameDatabaseService.Constants.CurrentDate;
+            var matches = GameDatabaseService.GetLeagueList().SelectMany(x => GameDatabaseService.GetClubMatchList(x, GameDatabaseService.Constants.CurrentSeasonYear)).ToList();
+            Assert.All(matches.Where(x => x.Date < today), x => Assert.True(x.WasPlayed));
+            Assert.DoesNotContain(matches, x => x.Date >= today && x.WasPlayed);
+
+            // The rest of the day: the day's other matches are played
+            GameFlowService.AfterDay();
+            Assert.All(matches.Where(x => x.Date == today && x.Id != match.Id), x => Assert.NotNull(x.Result));
         }
     }
 }
