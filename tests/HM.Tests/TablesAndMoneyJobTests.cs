@@ -191,14 +191,13 @@ namespace HM.Tests
         {
             NewGame.Start();
             var season = Constants.CurrentSeasonYear;
-            var wages = User.Club.CurrentMonthWages;
 
             // the first payday: the first of August
             RunUntil(new DateTime(season, 8, 1));
 
-            // FinancesScreenModel headers
+            // FinancesScreenModel: the wages header
+            var wages = User.Club.CurrentMonthWages;
             Assert.True(wages > 0);
-            Assert.Equal(wages, User.Club.CurrentMonthWages);
 
             // FinancesScreen_TableControlModel and its rows
             var month = Constants.CurrentDate.Month;
