@@ -139,7 +139,7 @@ namespace ELBELIA.UI
 
             ForbiddenVisibility = (GameDatabaseService.User.Finances - price.ToRoundedNumber() < 0).ToVisibility();
             LockVisibility = (ForbiddenVisibility == Visibility.Collapsed && (Facility != EGameFacility.Commercial) ?
-                            (GameDatabaseService.User.Club.Facilities.Any(x => x.Type == Facility && x.Slot == Slot) || GameDatabaseService.User.Club.FacilitiesUpgrade.Any(x => x.Type == Facility && x.Slot == Slot))
+                            (GameDatabaseService.User.Club.Facilities.Any(x => x.Type == Facility && Slot == Slot) || GameDatabaseService.User.Club.FacilitiesUpgrade.Any(x => x.Type == Facility && Slot == Slot))
                             :
                             false).ToVisibility();
 
