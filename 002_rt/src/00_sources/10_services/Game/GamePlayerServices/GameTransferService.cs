@@ -1229,6 +1229,7 @@ namespace ELBELIA.RT.Services
         public static void RemoveExpiredUserNegotiations()
         {
             GameDatabaseService.RemoveUserPlayerContractNegotiationList(GameDatabaseService.GetUserPlayerContractNegotiationList().Where(x => x.ExpirationDate < GameDatabaseService.Constants.CurrentDate).ToList());
+            GameDatabaseService.RemoveUserPlayerBuyNegotiationList(GameDatabaseService.GetUserPlayerBuyNegotiationList().Where(x => x.ExpirationDate < GameDatabaseService.Constants.CurrentDate).ToList());
             GameDatabaseService.RemoveUserPlayerSellNegotiationList(GameDatabaseService.GetUserPlayerSellNegotiationList().Where(x => x.ExpirationDate < GameDatabaseService.Constants.CurrentDate).ToList());
             GameDatabaseService.RemoveUserPlayerLoanInNegotiationList(GameDatabaseService.GetUserPlayerLoanInNegotiationList().Where(x => x.ExpirationDate < GameDatabaseService.Constants.CurrentDate).ToList());
             GameDatabaseService.RemoveUserPlayerLoanOutNegotiationList(GameDatabaseService.GetUserPlayerLoanOutNegotiationList().Where(x => x.ExpirationDate < GameDatabaseService.Constants.CurrentDate).ToList());
