@@ -113,7 +113,7 @@ namespace ELBELIA.RT.Database
 
         public static GameUserStatistics GetUserStatistics(int seasonYear)
         {
-            return UserStatisticsDictionary.Values.First(x => x.ClubStatistics.SeasonYear == seasonYear);
+            return UserStatisticsDictionary.Values.First(x => x.ClubStatistics.SeasonYear == seasonYear && x.ClubStatistics.League != null);
         }
 
         public static List<GameUserStatistics> GetUserStatisticsList()
