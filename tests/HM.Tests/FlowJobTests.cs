@@ -228,8 +228,18 @@ namespace HM.Tests
             Assert.Contains(messages, x => x.Type == EGameUserMessageType.WorldChampionshipWinner && x.Parameters[0] == worldChampion.Nation.Id);
             Assert.All(GameDatabaseService.GetNationMatchList(season), x => Assert.True(x.WasPlayed));
 
-            // Sponsors: offers came, automatic mode signed some, they pay; nothing expired is left
-            Assert.Contains(messages, x => x.Type == EGameUserMessageType.SponsorOffer);
+            // Continue stopped on each of the user's matches, the transfer deadline, new sponsor offers and the season's last day, nowhere else
+            var userMatchDays = GameDatabaseService.GetClubMatchList(user, season, true).Select(x => x.Date).ToHashSet();
+            var sponsorOfferDays = messages.Where(x => x.Type == EGameUserMessageType.SponsorOffer).Select(x => x.Date).ToHashSet();
+            var deadline = GameLeagueService.GetTransferDeadline(user.League);
+            var stops = _seasonEnd.Stops;
+            Assert.Subset(stops.ToHashSet(), userMatchDays);
+            Assert.Contains(deadline, stops);
+            Assert.Equal(GameDatabaseService.Constants.CurrentDate, stops.Last());
+            Assert.All(stops, x => Assert.True(userMatchDays.Contains(x) || sponsorOfferDays.Contains(x) || x == deadline || x == stops.Last(), $"stopped on {x:d}"));
+
+            // Sponsors: offers came, the user signed them, they pay; nothing expired is left
+            Assert.NotEmpty(sponsorOfferDays);
             Assert.Empty(GameDatabaseService.GetUserSponsorOfferList(true));
             Assert.Empty(GameDatabaseService.GetUserSponsorContractList(true));
             var diary = GameDatabaseService.GetUserFinancesDiaryList(season);
@@ -513,13 +523,16 @@ namespace HM.Tests
             return GameDatabaseService.GetClubList(league).OrderBy(x => x.Id).First();
         }
 
-        // The season everything at its end is read from: a Champions League club, Continue day after day in automatic
-        // mode from a new game's 1 July to 30 June, saved there once; each test loads that save.
+        // The season everything at its end is read from: a Champions League club, Continue from a new game's 1 July to
+        // 30 June, saved there once; each test loads that save. Where Continue stops for the user's match, the day runs in
+        // automatic mode (the engine plays it); at the other stops the user acts as the screens would.
         public sealed class SeasonEnd : IDisposable
         {
             private readonly string _file = Path.Combine(Path.GetTempPath(), $"hm-flow-season-{Guid.NewGuid()}.save");
 
             public DateTime? FacilityOrdered { get; private set; }
+
+            public List<DateTime> Stops { get; } = new List<DateTime>();
 
             public void Load()
             {
@@ -536,7 +549,6 @@ namespace HM.Tests
             private void Play()
             {
                 NewGame.Start(() => GameDatabaseService.GetClubList(true).Where(x => x.ChampionsLeagueTournament == EGameClubTournament.ChampionsLeague).OrderBy(x => x.Id).First());
-                GameSettingsService.AutomaticMode = true;
                 try
                 {
                     while (!GameDatabaseService.Constants.IsSeasonLastDay)
@@ -549,7 +561,27 @@ namespace HM.Tests
                             FacilityOrdered = GameDatabaseService.Constants.CurrentDate;
                         }
 
-                        NewGame.NextDay();
+                        // GameFlowService.ExecuteDays, one day at a time
+                        var userMatch = GameDatabaseService.GetUserClubMatchForCurrentDate();
+                        GameSettingsService.AutomaticMode = userMatch != null && !userMatch.WasPlayed;
+                        var stop = GameFlowService.AfterDay();
+                        GameSettingsService.AutomaticMode = false;
+                        GameDatabaseService.Constants.CurrentDate = GameDatabaseService.Constants.CurrentDate.AddDays(1);
+                        stop |= GameFlowService.BeforeDay();
+
+                        if (stop)
+                        {
+                            Stops.Add(GameDatabaseService.Constants.CurrentDate);
+
+                            // FinancesScreen_OffersControl_ItemControlModel.AcceptButtonClickAction for the new offers
+                            foreach (var offer in GameDatabaseService.GetUserSponsorOfferList(false).Where(x => x.IsOfferNew))
+                            {
+                                if (GameDatabaseService.GetUserSponsorOffer(offer.Id) != null)
+                                {
+                                    GameSponsorService.AcceptUserSponsorOffer(offer.Id);
+                                }
+                            }
+                        }
                     }
                 }
                 finally
@@ -558,6 +590,10 @@ namespace HM.Tests
                 }
 
                 GameDatabaseService.SaveDatabaseToFile(_file);
+                foreach (var autosave in Directory.GetFiles(GameDatabaseService.DEFAULT_SAVES_PATH, "*AutoSave*.save"))
+                {
+                    File.Delete(autosave);
+                }
             }
 
             public void Dispose()
