@@ -321,7 +321,7 @@ namespace HM.Tests
             var matchType = GameSettingsService.MatchType;
             try
             {
-                GameSettingsService.MatchType = EGameMatchTypeSettings.Instant; // the player's option (job 5)
+                GameSettingsService.MatchType = EGameMatchTypeSettings.Periods; // the player's option (job 5): the match pauses after each period
                 var match = NewGame.RunToUserMatch();
                 var user = GameDatabaseService.User.Club;
                 var opponent = match.HomeClub.IsUserClub ? match.AwayClub : match.HomeClub;
@@ -338,12 +338,19 @@ namespace HM.Tests
                 GameClubMatchService.BeforeClubMatch(match, match.HomeClub, match.AwayClub);
                 Assert.True(GameDatabaseService.IsUserClubMatchForCurrentDateInProgress());
 
-                // The big button in the match screen: FullMatch with the screen's progress callbacks
+                // The big button in the match screen: FullMatch with the screen's progress callbacks, pressed again after each period
                 var scores = new Recorder<GameTeamMatchScoreProgress>();
                 var texts = new Recorder<GameTeamMatchTextProgress>();
-                await GameClubMatchService.FullMatch(match, scores, texts);
+                var presses = new List<int>();
+                while (!match.WasPlayed && presses.Count < 5)
+                {
+                    await GameClubMatchService.FullMatch(match, scores, texts);
+                    Assert.False(GameClubMatchService.IsServiceRunning);
+                    presses.Add(match.Progress.Minute);
+                }
 
-                Assert.False(GameClubMatchService.IsServiceRunning);
+                Assert.Equal(3, presses.Count);
+                Assert.Equal(new[] { 20, 40 }, presses.Take(2));
                 Assert.True(match.WasPlayed);
                 Assert.True(match.Progress.IsCompleted);
                 Assert.NotEqual(match.Result.HomeScore, match.Result.AwayScore);
@@ -368,7 +375,8 @@ namespace HM.Tests
                 Assert.Equal(others.Count + GameDatabaseService.GetNationMatchListForCurrentDate().Count, flow.Items.Max(x => x.MatchesProgressValue));
 
                 // The table: one game each, the three points shared out by the result
-                var table = GameDatabaseService.GetClubStatisticsList(user.League, GameDatabaseService.Constants.CurrentSeasonYear);
+                var season = GameDatabaseService.Constants.CurrentSeasonYear;
+                var table = match.League != null ? GameDatabaseService.GetClubStatisticsList(match.League, season) : GameDatabaseService.GetClubStatisticsList(match.Tournament, season);
                 var userRow = table.Single(x => x.Club.Id == user.Id);
                 var opponentRow = table.Single(x => x.Club.Id == opponent.Id);
                 Assert.Equal(1, userRow.GP);
@@ -379,13 +387,13 @@ namespace HM.Tests
                 Assert.Equal(match.HomeClub.IsUserClub ? match.Result.HomeScore : match.Result.AwayScore, userRow.GF);
 
                 // The user's players in the lines have the game in their statistics
-                var lines = GameDatabaseService.GetActiveCurrentPlayerListInFormation(user, false);
-                var played = GameDatabaseService.GetPlayerStatisticsList(user.League, user, GameDatabaseService.Constants.CurrentSeasonYear).Where(x => lines.Any(p => p.Id == x.Player.Id)).ToList();
+                var lines = GameDatabaseService.GetActiveCurrentPlayerListInFormation(user, true);
+                var played = GameDatabaseService.GetPlayerStatisticsList(user.League, user, season).Where(x => lines.Any(p => p.Id == x.Player.Id)).ToList();
                 Assert.All(played.Where(x => x.Player.Position != EGamePlayerPosition.G), x => Assert.Equal(1, x.R_GP));
                 Assert.Equal(1, played.Where(x => x.Player.Position == EGamePlayerPosition.G).Sum(x => x.R_GP));
                 if (match.HomeClub.IsUserClub)
                 {
-                    Assert.Contains(GameDatabaseService.GetUserFinancesDiaryList(GameDatabaseService.Constants.CurrentSeasonYear), x => x.Type == EGameFinancesDiary.Tickets && x.Money > 0);
+                    Assert.Contains(GameDatabaseService.GetUserFinancesDiaryList(season), x => x.Type == EGameFinancesDiary.Tickets && x.Money > 0);
                 }
             }
             finally
