@@ -504,10 +504,10 @@ namespace HM.Tests
             {
                 case EGameUserMessageType.SponsorOffer:
                     var sponsor = GameDatabaseService.GetSponsor(p[0]);
-                    int.Parse(p[2]);
+                    _ = int.Parse(p[2]); // the months
                     return (string.Format(format, sponsor.Name, int.Parse(p[1]).ToMoneyString(false, false, true)), "Finances");
                 case EGameUserMessageType.PlayerInjured:
-                    GameDatabaseService.GetClub(p[1]);
+                    Assert.NotNull(GameDatabaseService.GetClub(p[1])); // its image
                     return (string.Format(format, GameDatabaseService.GetPlayer(p[0]).NameAndSurname, int.Parse(p[2]).ToMonthsWeeksDays()), GameDatabaseService.GetPlayer(p[0]));
                 case EGameUserMessageType.PlayerSigned:
                     return (string.Format(format, GameDatabaseService.GetPlayer(p[0]).NameAndSurname, GameDatabaseService.GetClub(p[1]).CurrentName, $"{int.Parse(p[2])}s", int.Parse(p[3]).ToMoneyString(false, false, true)), GameDatabaseService.GetPlayer(p[0]));
