@@ -317,7 +317,7 @@ namespace HM.Tests
         public async Task Job08_TheUsersMatchIsPlayedLiveAndCounted()
         {
             NewGame.Start(() => FirstClub(GameDatabaseService.GetLeagueList().First(x => !x.IsNHL)));
-            GameClubMatchService.Initialize(new SilentSound()); // AppWindow: GameClubMatchService.Initialize(new GameSoundService())
+            GameClubMatchService.Initialize(new NewGame.SilentSound()); // AppWindow: GameClubMatchService.Initialize(new GameSoundService())
             var matchType = GameSettingsService.MatchType;
             try
             {
@@ -608,15 +608,6 @@ namespace HM.Tests
             {
                 File.Delete(_file);
             }
-        }
-
-        private sealed class SilentSound : IGameSoundService
-        {
-            public void PlayErrorSound() { }
-            public void PlayMouseClickSound() { }
-            public void PlayMatchSound() { }
-            public void StopMatchSound() { }
-            public void PlayGoalSound() { }
         }
 
         // The screens' Progress<T> callbacks, kept in the order reported

@@ -7,6 +7,7 @@ using ELBELIA.RT.Database;
 using ELBELIA.RT.Database.Entities;
 using ELBELIA.RT.Services;
 using ELBELIA.RT.Services.Language;
+using ELBELIA.RT.Services.Sound;
 using ELBELIA.Services;
 using Newtonsoft.Json;
 
@@ -58,6 +59,23 @@ namespace HM.Tests
             return GameFlowService.BeforeDay() | stop;
         }
 
+        // GameFlowService.ExecuteDays until the given day has begun; in automatic mode the engine plays the user's part too.
+        public static void RunUntil(DateTime date, bool automatic = false)
+        {
+            GameSettingsService.AutomaticMode = automatic;
+            try
+            {
+                while (GameDatabaseService.Constants.CurrentDate < date)
+                {
+                    NextDay();
+                }
+            }
+            finally
+            {
+                GameSettingsService.AutomaticMode = false;
+            }
+        }
+
         public static GameClubMatch RunToUserMatch()
         {
             for (var day = 0; day < 365; day++)
@@ -71,6 +89,16 @@ namespace HM.Tests
             }
 
             throw new InvalidOperationException("No match for the user's club within a year");
+        }
+
+        // Stands in for the app's GameSoundService (WPF and NAudio), which AppWindow hands to GameClubMatchService.Initialize.
+        public sealed class SilentSound : IGameSoundService
+        {
+            public void PlayErrorSound() { }
+            public void PlayMouseClickSound() { }
+            public void PlayMatchSound() { }
+            public void StopMatchSound() { }
+            public void PlayGoalSound() { }
         }
 
         // GameLanguageService.LoadLanguages reads the calling assembly's resource: here the calling assembly is the tests'.

@@ -300,21 +300,11 @@ namespace HM.Tests
         private static void PlayUserMatch(GameClubMatch match)
         {
             GameSettingsService.MatchType = EGameMatchTypeSettings.Short;
-            GameClubMatchService.Initialize(new SilentSound());
+            GameClubMatchService.Initialize(new NewGame.SilentSound());
             match.Progress = new GameMatchProgress();
             GameClubMatchService.BeforeClubMatch(match, match.HomeClub, match.AwayClub);
             GameClubMatchService.FullMatch(match).GetAwaiter().GetResult();
             GameClubMatchService.AfterClubMatch(match);
-        }
-
-        // Stands in for the app's GameSoundService (WPF and NAudio)
-        private class SilentSound : IGameSoundService
-        {
-            public void PlayErrorSound() { }
-            public void PlayMouseClickSound() { }
-            public void PlayMatchSound() { }
-            public void StopMatchSound() { }
-            public void PlayGoalSound() { }
         }
 
         // A club in the middle of a league outside the NHL (loans in need it; sales and loans out need clubs around it)

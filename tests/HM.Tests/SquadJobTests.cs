@@ -21,7 +21,7 @@ namespace HM.Tests
             var otherClub = GameDatabaseService.GetClubList(user.League).First(x => !x.IsUserClub);
 
             // The national team is named for the World Championship (1 May): the season runs to it.
-            RunDaysInAutomaticMode(new DateTime(season + 1, 5, 1));
+            NewGame.RunUntil(new DateTime(season + 1, 5, 1), automatic: true);
 
             // TeamScreenModel.GetPlayerList, mode by mode
             var active = GameDatabaseService.GetActiveContractAndCurrentPlayerList(GameDatabaseService.User.Club, true);
@@ -124,7 +124,7 @@ namespace HM.Tests
             var season = GameDatabaseService.Constants.CurrentSeasonYear;
 
             // The season in automatic mode to the eve of the draft; the next day the flow stops for the user's draft.
-            RunDaysInAutomaticMode(new DateTime(season + 1, 6, 10));
+            NewGame.RunUntil(new DateTime(season + 1, 6, 10), automatic: true);
             Assert.True(NewGame.NextDay());
             Assert.True(GameDatabaseService.Constants.IsDraftDay);
 
@@ -212,7 +212,7 @@ namespace HM.Tests
             var season = GameDatabaseService.Constants.CurrentSeasonYear;
             // To the user's first match, then two weeks of match days.
             NewGame.RunToUserMatch();
-            RunDaysInAutomaticMode(GameDatabaseService.Constants.CurrentDate.AddDays(14));
+            NewGame.RunUntil(GameDatabaseService.Constants.CurrentDate.AddDays(14), automatic: true);
 
             // StatisticsScreenModel's defaults: the user's league's nation, the user's league, the latest season, all clubs, regular stage.
             var nation = GameDatabaseService.GetLeagueNationList().First(x => x.Id == GameDatabaseService.User.Club.League.Nation.Id);
@@ -242,23 +242,6 @@ namespace HM.Tests
                 .OrderByDescending(x => x.R_TP).Take(17).ToList();
             Assert.True(attackers.First().R_TP > 0);
             Assert.All(players, x => Assert.Equal(0, x.P_GP));
-        }
-
-        // GameFlowService.ExecuteDays in automatic mode (the user's matches and moves played by the engine) up to a date.
-        private static void RunDaysInAutomaticMode(DateTime date)
-        {
-            GameSettingsService.AutomaticMode = true;
-            try
-            {
-                while (GameDatabaseService.Constants.CurrentDate < date)
-                {
-                    NewGame.NextDay();
-                }
-            }
-            finally
-            {
-                GameSettingsService.AutomaticMode = false;
-            }
         }
 
         // The active players under contract with the club or playing for it (loans in and out), straight from the player table.

@@ -25,15 +25,7 @@ namespace HM.Tests
             var season = Constants.CurrentSeasonYear;
             var rounds = GameDatabaseService.GetClubMatchList(league, season).Select(x => x.Date).Distinct().OrderBy(x => x).ToList();
 
-            GameSettingsService.AutomaticMode = true;
-            try
-            {
-                RunUntil(rounds[4].AddDays(1));
-            }
-            finally
-            {
-                GameSettingsService.AutomaticMode = false;
-            }
+            NewGame.RunUntil(rounds[4].AddDays(1), automatic: true);
 
             // LeagueScreenModel.RefreshModel: the user's league, this season, no conference or division
             var table = GameClubStatisticsService.OrderStatistics(GameDatabaseService.GetClubStatisticsList(league, season), false, false, false, false, false);
@@ -94,15 +86,7 @@ namespace HM.Tests
             Assert.Equal(96, GameDatabaseService.GetClubMatchList(tournament, season).Count(x => x.Type == EGameClubMatch.MainStage));
 
             // the group stage ends at start + 35; the day after, the round of 16 is drawn
-            GameSettingsService.AutomaticMode = true;
-            try
-            {
-                RunUntil(start.AddDays(36));
-            }
-            finally
-            {
-                GameSettingsService.AutomaticMode = false;
-            }
+            NewGame.RunUntil(start.AddDays(36), automatic: true);
 
             statisticsList = GameDatabaseService.GetClubStatisticsList(tournament, season);
             var matchList = GameDatabaseService.GetClubMatchList(tournament, season);
@@ -136,15 +120,7 @@ namespace HM.Tests
             var start = GameNationTournamentService.GetNationTournamentStartDate(EGameNationTournament.WorldChampionship_Group_AB);
 
             // the group stage ends at start + 11; at start + 13 the quarter-finals are drawn
-            GameSettingsService.AutomaticMode = true;
-            try
-            {
-                RunUntil(start.AddDays(13));
-            }
-            finally
-            {
-                GameSettingsService.AutomaticMode = false;
-            }
+            NewGame.RunUntil(start.AddDays(13), automatic: true);
 
             // NationTournamentScreenModel.RefreshModel for each tournament of its list
             var tables = new List<(EGameNationTournament Tournament, EGameTournamentGroup Group, int Nations)>
@@ -193,7 +169,7 @@ namespace HM.Tests
             var season = Constants.CurrentSeasonYear;
 
             // the first payday: the first of August
-            RunUntil(new DateTime(season, 8, 1));
+            NewGame.RunUntil(new DateTime(season, 8, 1));
 
             // FinancesScreenModel: the wages header
             var wages = User.Club.CurrentMonthWages;
@@ -270,7 +246,7 @@ namespace HM.Tests
             Assert.Equal(Constants.CurrentDate.AddDays(GameFacilityService.GetFacilityUpgradeDurationInDays(EGameFacility.Commercial, 1)), upgrade.Date);
             Assert.DoesNotContain(club.Facilities, x => x.Slot == slot);
 
-            RunUntil(upgrade.Date);
+            NewGame.RunUntil(upgrade.Date);
             var facility = Assert.Single(club.Facilities, x => x.Slot == slot);
             Assert.Equal((EGameFacility.Commercial, 1), (facility.Type, facility.Level));
             Assert.Empty(club.FacilitiesUpgrade);
@@ -283,7 +259,7 @@ namespace HM.Tests
 
             Assert.Equal(money - price.ToRoundedNumber(), User.Finances);
             upgrade = Assert.Single(club.FacilitiesUpgrade, x => x.Slot == slot);
-            RunUntil(upgrade.Date);
+            NewGame.RunUntil(upgrade.Date);
             facility = Assert.Single(club.Facilities, x => x.Slot == slot);
             Assert.Equal((EGameFacility.Commercial, 2), (facility.Type, facility.Level));
 
@@ -308,7 +284,7 @@ namespace HM.Tests
             Assert.Equal(money - price.ToRoundedNumber(), User.Finances);
             Assert.Equal(Constants.CurrentDate.AddDays(GameFacilityService.GetBackgroundLevelUpgradeDurationInDays(level)), club.BackgroundUpgradeDate);
 
-            RunUntil(club.BackgroundUpgradeDate.Value);
+            NewGame.RunUntil(club.BackgroundUpgradeDate.Value);
             Assert.Equal(level, club.BackgroundLevel);
             Assert.Null(club.BackgroundUpgradeDate);
         }
@@ -331,7 +307,7 @@ namespace HM.Tests
             Assert.Equal(money - price.ToRoundedNumber(), User.Finances);
             Assert.Equal(Constants.CurrentDate.AddDays(GameFacilityService.GetStadiumCapacityUpgradeDurationInDays(seats)), club.StadiumCapacityUpgradeDate);
 
-            RunUntil(club.StadiumCapacityUpgradeDate.Value);
+            NewGame.RunUntil(club.StadiumCapacityUpgradeDate.Value);
             Assert.Equal(capacity + seats, club.StadiumCapacity);
             Assert.Null(club.StadiumCapacityUpgradeDate);
         }
@@ -372,15 +348,6 @@ namespace HM.Tests
             var tickets = GameDatabaseService.GetUserFinancesDiaryList(Constants.CurrentSeasonYear)
                 .Where(x => x.Type == EGameFinancesDiary.Tickets).Select(x => x.Money).ToList();
             Assert.Equal(new[] { match.Result.Attendance * GameFinancesService.GetTicketsPrice(club) }, tickets);
-        }
-
-        // GameFlowService.ExecuteDays until the given day has begun.
-        private static void RunUntil(DateTime date)
-        {
-            while (Constants.CurrentDate < date)
-            {
-                NewGame.NextDay();
-            }
         }
 
         // The points the regular stage gives: 3 for a win, 2 after overtime, 1 for an overtime loss.
