@@ -256,21 +256,34 @@ namespace HM.Tests
         }
 
         [Fact]
-        public void Job22_WithoutClubPairsThePlayerMenuOffersNoFarmMoves()
+        public void Job22_APlayerSentToTheFarmClubPlaysThereUntilRecalled()
         {
-            NewGame.Start();
+            NewGame.Start(() => GameDatabaseService.GetClubList(GameDatabaseService.GetLeague(EGameLeagueSchedule.NHL)).First());
             var club = GameDatabaseService.User.Club;
+            var player = GameDatabaseService.GetActiveContractPlayerList(club, true).Where(GameTransferService.CanSendToFarm).OrderBy(x => x.Quality).First();
+            var finances = GameDatabaseService.User.Finances;
 
-            // The shipped world pairs no clubs (no farm clubs)
-            Assert.Empty(GameDatabaseService.GetClubPairList());
-            Assert.Null(GameDatabaseService.GetMajorClubPair(club));
+            // PlayerScreen_ActionsMenuControlModel.SendToFarmButtonClickAction
+            var minorClub = GameDatabaseService.GetMajorClubPair(player.ContractClub)?.MinorClub;
+            GameTransferService.LoanContract(player, minorClub, EGameLoan.Farm, 0);
 
-            // PlayerScreen_ActionsMenuControlModel: Send to farm / Recall from farm stay hidden for every player of the user
-            Assert.All(GameDatabaseService.GetActiveContractPlayerList(club, true), x =>
-            {
-                Assert.False(GameTransferService.CanSendToFarm(x));
-                Assert.False(GameTransferService.CanRecallFromFarm(x));
-            });
+            Assert.True(minorClub.League.IsAHL);
+            Assert.Equal(EGameLoan.Farm, player.LoanType);
+            Assert.Equal(minorClub.Id, player.CurrentClub.Id);
+            Assert.Equal(club.Id, player.ContractClub.Id);
+            Assert.DoesNotContain(player.Id, GameDatabaseService.GetActiveCurrentPlayerList(club, true).Select(x => x.Id));
+            Assert.Contains(player.Id, GameDatabaseService.GetActiveCurrentPlayerList(minorClub, true).Select(x => x.Id));
+            Assert.False(GameTransferService.CanSendToFarm(player));
+
+            // RecallFromFarmButtonClickAction: free of charge
+            Assert.True(GameTransferService.CanRecallFromFarm(player));
+            GameTransferService.UnloanContract(player, false);
+
+            Assert.Equal(EGameLoan.NotSet, player.LoanType);
+            Assert.Equal(club.Id, player.CurrentClub.Id);
+            Assert.Contains(player.Id, GameDatabaseService.GetActiveCurrentPlayerList(club, true).Select(x => x.Id));
+            Assert.DoesNotContain(player.Id, GameDatabaseService.GetActiveCurrentPlayerList(minorClub, true).Select(x => x.Id));
+            Assert.Equal(finances, GameDatabaseService.User.Finances);
         }
 
         [Fact]

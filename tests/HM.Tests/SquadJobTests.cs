@@ -32,7 +32,8 @@ namespace HM.Tests
             Assert.Equal(ContractedOrPlaying(user), active.Select(x => x.Id).OrderBy(x => x));
             Assert.Empty(GameValidationService.ValidateUserClubRoster());
             Assert.Equal(ContractedOrPlaying(otherClub), club.Select(x => x.Id).OrderBy(x => x));
-            Assert.DoesNotContain(club, x => active.Any(y => y.Id == x.Id));
+            // only a loan between the two clubs (AutoLoanPlayersWithBadForm: the same nation, quality +-5) lists a player in both
+            Assert.DoesNotContain(club, x => x.LoanClub == null && active.Any(y => y.Id == x.Id));
 
             Assert.All(passive, x => Assert.Equal(EGamePlayer.PassiveUserClub, x.Type));
             Assert.All(passive, x => Assert.True(x.ContractClub.IsUserClub));

@@ -4,9 +4,10 @@
 // Run from the repository root:  dotnet run --project tools/WorldBuilder
 // The random seed is fixed, so every run builds the same world (ids included).
 //
-// The world: 28 nations in the World Championship (AB group A/B 8+8, Division 1A 6, Division 1B 6), five leagues
-// (NHL 16 clubs in four divisions; Czech 14, Swedish 12, Finnish 12 and Slovak 12 clubs, whose top eight start in
-// the Champions League, one league per pool), 28 players a club (G3 D10 LW5 C5 RW5), global and national sponsors.
+// The world: 28 nations in the World Championship (AB group A/B 8+8, Division 1A 6, Division 1B 6), six leagues
+// (NHL 16 clubs in four divisions; AHL 16 clubs, one the farm club of each NHL club (GameClubPair, Affiliation Farm);
+// Czech 14, Swedish 12, Finnish 12 and Slovak 12 clubs, whose top eight start in the Champions League, one league per
+// pool), 28 players a club (G3 D10 LW5 C5 RW5), global and national sponsors.
 // Start date 1 July 2025; matches, statistics, draft picks, messages, offers and finances start empty.
 using ELBELIA.RT.Database;
 using ELBELIA.RT.Database.Common;
@@ -94,6 +95,11 @@ GameLeague League(string key, string nation, string svk, string cze, string usa,
 };
 var nhl = League("nhl", "USA", "NHL", "NHL", "NHL", EGameLeague.Divisions, EGameLeagueSchedule.NHL,
     70, 89, (10, 8), (4, 10), (3, 1), 5000, 10, 30000, 40, EGameTournamentPool.NotSet, 0);
+// The AHL (GameLeagueService.IsAHL: NameUSA "AHL") holds the NHL's farm clubs. Its qualities reach into the NHL's lower
+// half, so that NHL players in bad form go down (GameTransferService.AutoLoanPlayersWithBadForm: farm club at least the
+// player's quality - 5) and drafted players better than the farm club sign (GameDraftService.SignDraftedPlayers).
+var ahl = League("ahl", "USA", "AHL", "AHL", "AHL", EGameLeague.Standart, EGameLeagueSchedule.S2,
+    60, 78, (10, 10), (4, 5), (3, 1), 2000, 5, 15000, 40, EGameTournamentPool.NotSet, 0);
 var swe = League("swe", "SWE", "Švédska liga", "Švédská liga", "Swedish League", EGameLeague.Standart, EGameLeagueSchedule.S2,
     54, 86, (9, 13), (3, 10), (1, 31), 1000, 4, 11000, 6, EGameTournamentPool.A, 8);
 var fin = League("fin", "FIN", "Fínska liga", "Finská liga", "Finnish League", EGameLeague.Standart, EGameLeagueSchedule.S2,
@@ -102,7 +108,7 @@ var cze = League("cze", "CZE", "Česká extraliga", "Česká extraliga", "Czech 
     53, 85, (9, 12), (3, 10), (1, 31), 900, 3, 8400, 8, EGameTournamentPool.C, 8);
 var svk = League("svk", "SVK", "Slovenská extraliga", "Slovenská extraliga", "Slovak Extraliga", EGameLeague.Standart, EGameLeagueSchedule.S2,
     50, 82, (9, 14), (3, 10), (1, 31), 800, 3, 8300, 8, EGameTournamentPool.D, 8);
-var leagues = new[] { nhl, swe, fin, cze, svk };
+var leagues = new[] { nhl, ahl, swe, fin, cze, svk };
 GameDatabaseService.InsertLeagueList(leagues.ToList());
 
 // Clubs: "name:TLA[:nation]"; the NHL clubs come in division order A1, A2, B1, B2, four each.
@@ -112,6 +118,11 @@ var clubData = new Dictionary<GameLeague, string>
             "Hamilton Forge:HAM:CAN,Cleveland Ironmen:CLE,Milwaukee Frost:MIL,Cincinnati Rivermen:CIN," +
             "Saskatoon Blizzard:SAS:CAN,Omaha Stampede:OMA,Kansas City Twisters:KCT,Tulsa Drillers:TUL," +
             "Victoria Orcas:VIC:CAN,Portland Pines:POR,Salt Lake Summit:SLC,Sacramento Gold:SAC",
+    // In the NHL clubs' order: the n-th is the n-th NHL club's farm club.
+    [ahl] = "Moncton Mariners:MNC:CAN,Sherbrooke Lynx:SHB:CAN,Worcester Millers:WOR,Pawtucket Tides:PAW," +
+            "Niagara Falcons:NIA:CAN,Akron Rubbermen:AKR,Madison Lakers:MAD,Dayton Aviators:DAY," +
+            "Regina Harvesters:REG:CAN,Lincoln Pioneers:LCN,Wichita Windriders:WIC,Norman Wildcatters:NRM," +
+            "Kelowna Kodiaks:KEL:CAN,Eugene Loggers:EUG,Boise Peaks:BOI,Fresno Vaqueros:FRE",
     [swe] = "Norrvik IF:NOR,Ekdala HC:EKD,Stensjö IK:STE,Björkhamn BK:BJO,Lindvall IF:LIN,Granö HC:GRA," +
             "Vallby IK:VAL,Sjöberga HF:SJO,Älvsta IF:ALV,Torsvik HC:TOR,Klippvik IK:KLI,Rödeby HC:ROD",
     [fin] = "Järvelä Karhut:JAR,Koskela Kiekko:KOS,Lahdenpää Haukat:LAH,Mäntylä Sudet:MAN,Rantala Kotkat:RAN,Saarijoki HT:SAA," +
@@ -161,6 +172,8 @@ foreach (var league in leagues)
     }
 }
 GameDatabaseService.InsertClubList(clubs);
+GameDatabaseService.InsertClubPairList(clubs.Where(x => x.League == nhl).Zip(clubs.Where(x => x.League == ahl), (major, minor) =>
+    new GameClubPair { Id = NewId(), MajorClub = major, MinorClub = minor, Affiliation = EGameClubAffiliation.Farm }).ToList());
 
 // Champions League: the top eight of each European league, one league per pool, one club of each pool in every group.
 foreach (var league in new[] { swe, fin, cze, svk })
@@ -205,7 +218,7 @@ foreach (var club in clubs)
         for (var i = 0; i < count; i++)
         {
             string code;
-            if (league == nhl) code = Pick(nhlNations);
+            if (league == nhl || league == ahl) code = Pick(nhlNations);
             else if (foreigners < league.ForeignersLimit - 2 && rng.Next(100) < 12) { code = Pick(foreignNations.Where(x => x != league.Nation.ThreeLetters).ToList()); foreigners++; }
             else code = league.Nation.ThreeLetters;
             var pool = namePools[PoolOf(code)];
@@ -302,5 +315,5 @@ if (teams.Count != 16 || teams.Any(t => games.Count(g => g.home == t) != 25 || g
     throw new Exception("NHL schedule is not balanced.");
 
 Console.WriteLine($"{dataFile}: {continents.Count} continents, {nations.Count} nations, {leagues.Length} leagues, " +
-                  $"{clubs.Count} clubs, {players.Count} players, {sponsors.Count} sponsors");
+                  $"{clubs.Count} clubs, {GameDatabaseService.GetClubPairList().Count} club pairs, {players.Count} players, {sponsors.Count} sponsors");
 Console.WriteLine($"{schedule}: {games.Count} games on {rounds.Count} days");

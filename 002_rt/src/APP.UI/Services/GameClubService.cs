@@ -96,6 +96,8 @@ namespace ELBELIA.RT.Services
       {
         return;
       }
+      // The farm club's match of the day may be running alongside (GameFlowService.ExecuteMatches): its lines stay whole.
+      var minorClubPlays = GameDatabaseService.GetClubMatchListForCurrentDate().Any(x => !x.WasPlayed && (x.HomeClub?.Id == pair.MinorClub.Id || x.AwayClub?.Id == pair.MinorClub.Id));
 
       foreach (EGamePlayerPosition position in Enum.GetValues(typeof (EGamePlayerPosition)))
       {
@@ -105,7 +107,7 @@ namespace ELBELIA.RT.Services
         var neededPlayersCount = min - populatedRoster.Count(x => !x.IsInjured);
         for (var i = 0; i < neededPlayersCount; i++)
         {
-          var playersToUnload = minorClubRoster.Where(x => x.ContractClub.Id == club.Id && x.LoanClub != null).OrderByDescending(x => x.CurrentQuality).ToList();
+          var playersToUnload = minorClubRoster.Where(x => x.ContractClub.Id == club.Id && x.LoanClub != null && !(minorClubPlays && x.ClubIsInMatchSquad)).OrderByDescending(x => x.CurrentQuality).ToList();
           if (!playersToUnload.Any())
           {
             break;
