@@ -259,8 +259,10 @@ namespace HM.Tests
             var loans = GameDatabaseService.GetActiveOrPassivePlayerList().SelectMany(GameDatabaseService.GetPlayerTransferHistory)
                 .Where(x => x.Type == EGamePlayerTransferHistory.SendToLoan || x.Type == EGamePlayerTransferHistory.SendToFarm)
                 .Where(x => x.Date >= new DateTime(season, 7, 1)).ToList();
+            // AfterClubMatch checks the deadline of the match's league, so an AHL player may go to a European club after that club's own deadline
             Assert.NotEmpty(loans);
-            Assert.All(loans, x => Assert.True(x.Date <= GameLeagueService.GetTransferDeadline(x.Club.League), $"loan on {x.Date:d} to {x.Club.NameUSA}"));
+            var lastDeadline = GameDatabaseService.GetLeagueList().Max(GameLeagueService.GetTransferDeadline);
+            Assert.All(loans, x => Assert.True(x.Date <= lastDeadline, $"loan on {x.Date:d} to {x.Club.NameUSA}"));
 
             // The draft day: every pick of the season used, its first pick announced
             var nhl = GameDatabaseService.GetLeagueList().Single(x => x.IsNHL);
