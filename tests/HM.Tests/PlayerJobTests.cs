@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using ELBELIA.RT.Database;
@@ -256,6 +257,53 @@ namespace HM.Tests
         }
 
         [Fact]
+        public void Jobs19_20_24_APlayerOnLoanWhoChangesClubsLeavesHisLoanAndStandsOnceAtHisNewClub()
+        {
+            NewGame.Start(ClubOutsideTheNhl);
+            var club = GameDatabaseService.User.Club;
+            var season = GameDatabaseService.Constants.CurrentSeasonYear;
+            var others = GameDatabaseService.GetClubList(club.League, season, false).OrderBy(x => x.CurrentName).ToList();
+            var moves = new List<(GamePlayer Player, GameClub To)>();
+
+            // Sell: the user loans out the player a club offers for (LoanOutPlayerTable: Confirm), then confirms the sale
+            var sale = SellAPlayer();
+            GameTransferService.LoanContract(sale.Player, others.First(x => x.Id != sale.Club.Id), EGameLoan.Loan, 0);
+            GameTransferService.FinishUserPlayerSellNegotiation(sale.Player, sale);
+            moves.Add((sale.Player, sale.Club));
+
+            // Buy: a player the user has on loan (PlayerScreen_LoanInPlayerControlModel: Confirm), whose club and he agree
+            var finances = GameDatabaseService.User.Finances;
+            var bought = GameDatabaseService.GetActivePlayerList().Where(GameTransferService.CanLoanIn).Where(x => x.CurrentValue * 125 / 100 <= finances)
+                .OrderByDescending(x => x.Quality).First(x => StartBuyNegotiation(x) is { ClubPatience: > 0, PlayerPatience: > 0 });
+            GameTransferService.LoanContract(bought, club, EGameLoan.Loan, 0);
+            Assert.True(GameTransferService.CanBuy(bought));
+            GameTransferService.FinishUserPlayerBuyNegotiation(bought, 2);
+            moves.Add((bought, club));
+
+            // Trade: the user's player and the AI club's player are both out on loan to a third club
+            var aiClub = others.Last();
+            var aiPlayer = GameDatabaseService.GetActiveContractPlayerList(aiClub, true).Where(GameTransferService.CanLoanIn).OrderBy(x => x.CurrentValue).First();
+            var userPlayer = GameDatabaseService.GetActiveContractPlayerList(club, true).Where(GameTransferService.CanLoanOut).Where(x => !x.IsInjured).OrderByDescending(x => x.CurrentValue).First();
+            GameTransferService.LoanContract(aiPlayer, others.First(), EGameLoan.Loan, 0);
+            GameTransferService.LoanContract(userPlayer, others.First(), EGameLoan.Loan, 0);
+            Assert.True(GameTransferService.IsUserPlayersExchangeAcceptable([userPlayer], [], [aiPlayer], []));
+            GameTransferService.UserPlayersExchange(club, [userPlayer], [], aiClub, [aiPlayer], []);
+            moves.Add((userPlayer, aiClub));
+            moves.Add((aiPlayer, club));
+
+            foreach (var (player, to) in moves)
+            {
+                Assert.Equal((EGameLoan.NotSet, to.Id, to.Id), (player.LoanType, player.ContractClub.Id, player.CurrentClub.Id));
+                Assert.Equal(new[] { to.Id }, ListedBy(player));
+            }
+
+            // The loans left expire on the next season's first day
+            NewGame.RunUntil(new DateTime(season + 1, 7, 1), automatic: true);
+
+            Assert.All(moves, x => Assert.Equal(x.Player.Type == EGamePlayer.Active && x.Player.ContractYears > 0 ? new[] { x.Player.CurrentClub.Id } : new string[0], ListedBy(x.Player)));
+        }
+
+        [Fact]
         public void Job22_APlayerSentToTheFarmClubPlaysThereUntilRecalled()
         {
             NewGame.Start(() => GameDatabaseService.GetClubList(GameDatabaseService.GetLeague(EGameLeagueSchedule.NHL)).First());
@@ -345,6 +393,12 @@ namespace HM.Tests
             return GameDatabaseService.GetActiveContractPlayerList(GameDatabaseService.User.Club, true).Where(GameTransferService.CanSell).OrderByDescending(x => x.Quality)
                 .Select(x => { GameTransferService.StartUserPlayerSellNegotiation(x); return GameDatabaseService.GetUserPlayerActiveSellNegotiationList(x).FirstOrDefault(); })
                 .First(x => x != null);
+        }
+
+        // The clubs whose current roster lists the player
+        private static List<string> ListedBy(GamePlayer player)
+        {
+            return GameDatabaseService.GetClubList().Where(x => GameDatabaseService.GetActiveCurrentPlayerList(x, true).Any(y => y.Id == player.Id)).Select(x => x.Id).ToList();
         }
 
         private static GameUserPlayerContractNegotiation StartContractNegotiation(GamePlayer player)

@@ -30,7 +30,10 @@ namespace HM.Tests
             var nation = GameDatabaseService.GetNominatedPlayerList(GameDatabaseService.User.Nation).OrderBy(x => x.Position).ThenByDescending(x => x.Quality).ToList();
 
             Assert.Equal(ContractedOrPlaying(user), active.Select(x => x.Id).OrderBy(x => x));
-            Assert.Empty(GameValidationService.ValidateUserClubRoster());
+            // The banner's warning names each position short of healthy players (injuries may leave one short)
+            var healthy = active.Where(x => x.CurrentClub.IsUserClub && !x.IsInjured).ToLookup(x => x.Position);
+            Assert.Equal(Enum.GetValues<EGamePlayerPosition>().Where(x => healthy[x].Count() < GameClubService.GetMinimumPlayersCount(x)).Select(x => $"{x} = {healthy[x].Count()}"),
+                GameValidationService.ValidateUserClubRoster());
             Assert.Equal(ContractedOrPlaying(otherClub), club.Select(x => x.Id).OrderBy(x => x));
             // only a loan between the two clubs (AutoLoanPlayersWithBadForm: the same nation, quality +-5) lists a player in both
             Assert.DoesNotContain(club, x => x.LoanClub == null && active.Any(y => y.Id == x.Id));

@@ -640,7 +640,7 @@ namespace ELBELIA.RT.Services
         {
             foreach (GamePlayer player in playerList1)
             {
-                if (player.LoanType == EGameLoan.Farm)
+                if (player.LoanType != EGameLoan.NotSet)
                 {
                     UnloanContract(player);
                 }
@@ -681,7 +681,7 @@ namespace ELBELIA.RT.Services
 
             foreach (GamePlayer player in playerList2)
             {
-                if (player.LoanType == EGameLoan.Farm)
+                if (player.LoanType != EGameLoan.NotSet)
                 {
                     UnloanContract(player);
                 }
@@ -955,7 +955,7 @@ namespace ELBELIA.RT.Services
             var negotiation = GameDatabaseService.GetUserPlayerBuyNegotiation(player);
             if (negotiation.ClubPatience > 0 && negotiation.PlayerPatience > 0)
             {
-                if (player.LoanType == EGameLoan.Farm)
+                if (player.LoanType != EGameLoan.NotSet)
                 {
                     UnloanContract(player);
                 }
@@ -1063,6 +1063,11 @@ namespace ELBELIA.RT.Services
         {
             if (negotiation.ClubPatience > 0)
             {
+                if (player.LoanType != EGameLoan.NotSet)
+                {
+                    UnloanContract(player);
+                }
+
                 GameDatabaseService.InsertPlayerTransferHistory(new GamePlayerTransferHistory
                 {
                     Date = GameDatabaseService.Constants.CurrentDate,
