@@ -4,10 +4,11 @@
 // Run from the repository root:  dotnet run --project tools/WorldBuilder
 // The random seed is fixed, so every run builds the same world (ids included).
 //
-// The world: 28 nations in the World Championship (AB group A/B 8+8, Division 1A 6, Division 1B 6), six leagues
+// The world: 28 nations in the World Championship (AB group A/B 8+8, Division 1A 6, Division 1B 6), eight leagues
 // (NHL 16 clubs in four divisions; AHL 16 clubs, one the farm club of each NHL club (GameClubPair, Affiliation Farm);
 // Czech 14, Swedish 12, Finnish 12 and Slovak 12 clubs, whose top eight start in the Champions League, one league per
-// pool), 28 players a club (G3 D10 LW5 C5 RW5), global and national sponsors.
+// pool; a Czech and a Slovak 1st league of 8 clubs below their extraligas (GameLeaguePair: a playout series P11_W4
+// and a playout table P22_T)), 28 players a club (G3 D10 LW5 C5 RW5), global and national sponsors.
 // Start date 1 July 2025; matches, statistics, draft picks, messages, offers and finances start empty.
 using ELBELIA.RT.Database;
 using ELBELIA.RT.Database.Common;
@@ -136,7 +137,7 @@ var clubData = new Dictionary<GameLeague, string>
 var palette = new[] { "#B71C1C", "#0D47A1", "#1B5E20", "#E65100", "#4A148C", "#006064", "#F9A825", "#263238",
                       "#AD1457", "#33691E", "#01579B", "#3E2723", "#FFFFFF", "#000000", "#C62828", "#2E7D32" };
 var clubs = new List<GameClub>();
-foreach (var league in leagues)
+void AddClubs(GameLeague league)
 {
     var data = clubData[league].Split(',');
     var inLeague = Enumerable.Range(0, data.Length).Select(i => Math.Clamp(90 - i * 75 / (data.Length - 1) + rng.Next(-3, 4), 5, 95)).ToList();
@@ -171,6 +172,7 @@ foreach (var league in leagues)
         clubs.Add(club);
     }
 }
+foreach (var league in leagues) AddClubs(league);
 GameDatabaseService.InsertClubList(clubs);
 GameDatabaseService.InsertClubPairList(clubs.Where(x => x.League == nhl).Zip(clubs.Where(x => x.League == ahl), (major, minor) =>
     new GameClubPair { Id = NewId(), MajorClub = major, MinorClub = minor, Affiliation = EGameClubAffiliation.Farm }).ToList());
@@ -208,7 +210,7 @@ var nhlNations = "CAN CAN CAN CAN CAN CAN CAN CAN USA USA USA USA USA USA SWE SW
 var foreignNations = "CAN USA SWE FIN CZE SVK SUI GER NOR DEN AUT".Split(' ');
 var positions = new[] { (EGamePlayerPosition.G, 3), (EGamePlayerPosition.D, 10), (EGamePlayerPosition.LW, 5), (EGamePlayerPosition.C, 5), (EGamePlayerPosition.RW, 5) };
 var players = new List<GamePlayer>();
-foreach (var club in clubs)
+void AddPlayers(GameClub club)
 {
     var league = club.League;
     var clubQuality = club.InLeagueQuality.PercentsToValue(club.LeagueMinQuality, club.LeagueMaxQuality); // as GameClubService
@@ -240,6 +242,7 @@ foreach (var club in clubs)
         }
     }
 }
+foreach (var club in clubs) AddPlayers(club);
 
 // Sponsors: global ones cover every tier 1..7 three times; each league nation has two of its own for the low tiers.
 var sponsors = new List<GameSponsor>();
@@ -268,6 +271,36 @@ foreach (var (code, names) in new[] { ("USA", "Prairie Grain Co.,Lakeshore Credi
         });
     }
 }
+
+// Second tier: a Czech and a Slovak 1st league of eight clubs (all eight in their playoff, no Champions League place)
+// under the extraligas, one GameLeaguePair each (GameLeagueService.CheckAndScheduleLeaguePlayout on the extraliga's
+// MainStageEnd, RelegateAndPromoteClubsForAll on 1 July). The extraliga's last club plays the 1st league's playoff
+// winner a best-of-seven series (P11_W4); the Slovak extraliga's last two and the 1st league's finalists play a
+// table (P22_T, double round robin). The pairing needs the 1st league's playoff over by the extraliga's MainStageEnd
+// (10 March), so its main stage ends in mid-January; the playouts start on 20 May, after both leagues' playoffs
+// and the World Championship (from 1 May), and end before the draft (11 June).
+// Drawn from a random of their own, so that everything above and the NHL schedule come out as before.
+var topRng = rng;
+rng = new Random(20260520);
+var cze1 = League("cze-1", "CZE", "Česká 1. liga", "Česká 1. liga", "Czech 1st League", EGameLeague.Standart, EGameLeagueSchedule.S2,
+    38, 62, (10, 3), (1, 15), (1, 31), 500, 2, 4000, 6, EGameTournamentPool.NotSet, 0);
+var svk1 = League("svk-1", "SVK", "Slovenská 1. liga", "Slovenská 1. liga", "Slovak 1st League", EGameLeague.Standart, EGameLeagueSchedule.S2,
+    35, 60, (10, 4), (1, 16), (1, 31), 400, 2, 4000, 6, EGameTournamentPool.NotSet, 0);
+GameDatabaseService.InsertLeagueList(new List<GameLeague> { cze1, svk1 });
+clubData[cze1] = "HC Nová Lhota:NLH,HC Jezerany:JEZ,HC Vysoké Pole:VPO,HC Skalka:SKA,HC Březiny:BRZ,HC Malá Řeka:MRE," +
+                 "HC Dolní Mlýn:DML,HC Kozí Hřbet:KHR";
+clubData[svk1] = "HK Podhradie:POD,HC Sedlisko:SED,HK Vrbovce:VRB,MHK Lúčnica:LUC,HC Kamenná Poruba:KPO,HK Studienka:STU," +
+                 "HC Orlie:ORL,HK Jelšava Dolná:JDO";
+AddClubs(cze1);
+AddClubs(svk1);
+GameDatabaseService.InsertClubList(clubs.Where(x => x.League == cze1 || x.League == svk1).ToList());
+foreach (var club in clubs.Where(x => x.League == cze1 || x.League == svk1)) AddPlayers(club);
+GameDatabaseService.InsertLeaguePairList(new List<GameLeaguePair>
+{
+    new GameLeaguePair { Id = NewId(), MajorLeague = cze, MinorLeague = cze1, Relegation = EGameLeagueRelegation.P11_W4, PlayoutStart = new DateTime(2026, 5, 20) },
+    new GameLeaguePair { Id = NewId(), MajorLeague = svk, MinorLeague = svk1, Relegation = EGameLeagueRelegation.P22_T, PlayoutStart = new DateTime(2026, 5, 20) },
+});
+rng = topRng;
 
 GameDatabaseService.User = new GameUser { Id = NewId(), Nation = nations["SVK"] }; // the new-game screens fill club, name and nation
 GameDatabaseService.InsertPlayerList(players);
@@ -314,6 +347,7 @@ if (teams.Count != 16 || teams.Any(t => games.Count(g => g.home == t) != 25 || g
     || games.GroupBy(g => g.day).Any(d => d.SelectMany(g => new[] { g.home, g.away }).Distinct().Count() != 16))
     throw new Exception("NHL schedule is not balanced.");
 
-Console.WriteLine($"{dataFile}: {continents.Count} continents, {nations.Count} nations, {leagues.Length} leagues, " +
-                  $"{clubs.Count} clubs, {GameDatabaseService.GetClubPairList().Count} club pairs, {players.Count} players, {sponsors.Count} sponsors");
+Console.WriteLine($"{dataFile}: {continents.Count} continents, {nations.Count} nations, {GameDatabaseService.GetLeagueList().Count} leagues, " +
+                  $"{GameDatabaseService.GetLeaguePairList().Count} league pairs, {clubs.Count} clubs, {GameDatabaseService.GetClubPairList().Count} club pairs, " +
+                  $"{players.Count} players, {sponsors.Count} sponsors");
 Console.WriteLine($"{schedule}: {games.Count} games on {rounds.Count} days");
