@@ -71,6 +71,65 @@ namespace HM.Tests
         }
 
         [Fact]
+        public void Job25_PlayoutsAfterTheSeasonMoveTheClubsTheirResultsSendUpAndDown()
+        {
+            NewGame.Start();
+            var season = Constants.CurrentSeasonYear;
+            var pairs = GameDatabaseService.GetLeaguePairList().OrderBy(x => x.Relegation).ToList();
+            Assert.Equal(new[] { EGameLeagueRelegation.P11_W4, EGameLeagueRelegation.P22_T }, pairs.Select(x => x.Relegation));
+
+            // LeagueScreenModel: the major league's table ends in a playout zone (no direct relegation), the minor's in none
+            Assert.Equal(new[] { 1, 2 }, pairs.Select(x => GameLeagueService.GetPlayoutClubsCount(x.MajorLeague)));
+            Assert.All(pairs, x => Assert.Equal(0, GameLeagueService.GetRelegationClubsCount(x.MajorLeague) + GameLeagueService.GetPlayoutClubsCount(x.MinorLeague)));
+            var sizes = pairs.Select(x => (GameDatabaseService.GetClubList(x.MajorLeague).Count, GameDatabaseService.GetClubList(x.MinorLeague).Count)).ToList();
+
+            NewGame.RunUntil(new DateTime(season + 1, 6, 30), automatic: true);
+
+            var expected = new List<(GameClub Club, GameLeague League)>();
+            foreach (var pair in pairs)
+            {
+                // CheckAndScheduleLeaguePlayout marked (PO) the major league's last clubs and the minor league's finalists
+                var count = GameLeagueService.GetPlayoutClubsCount(pair.MajorLeague);
+                var major = GameDatabaseService.GetClubStatisticsList(pair.MajorLeague, season).OrderStatistics();
+                var minor = GameDatabaseService.GetClubStatisticsList(pair.MinorLeague, season);
+                Assert.Equal(major.TakeLast(count).Select(x => x.Club.Id), major.Where(x => x.PO == 1).Select(x => x.Club.Id));
+                Assert.Equal(minor.Where(x => x.IsWinner || count == 2 && x.IsRunnerUp).Select(x => x.Club.Id).OrderBy(x => x), minor.Where(x => x.PO == 1).Select(x => x.Club.Id).OrderBy(x => x));
+
+                // its matches (the major league's) all played from PlayoutStart on, and counted in the playout columns
+                var playout = major.Concat(minor).Where(x => x.PO == 1).ToList();
+                var matches = GameDatabaseService.GetClubMatchList(pair.MajorLeague, season).Where(x => x.Type == EGameClubMatch.Playout).ToList();
+                Assert.NotEmpty(matches);
+                Assert.All(matches, x => Assert.True(x.WasPlayed && x.Date >= GameLeagueService.GetPlayoutStart(pair), $"{x.Date:d}"));
+                foreach (var row in playout)
+                {
+                    var clubMatches = matches.Where(x => x.HomeClub.Id == row.Club.Id || x.AwayClub.Id == row.Club.Id).ToList();
+                    Assert.Equal(clubMatches.Count, row.PO_GP);
+                    Assert.Equal(clubMatches.Sum(x => Points(x.Result, x.HomeClub.Id == row.Club.Id)), row.PO_TP);
+                }
+
+                // LeagueScreen_PlayoutControlModel: the series ends at the fourth win; LeagueScreen_PlayoutTableControlModel:
+                // each plays the three others twice. The first `count` play in the major league next season, the rest in the minor.
+                if (pair.Relegation == EGameLeagueRelegation.P11_W4)
+                {
+                    Assert.Equal(new[] { 4 }, playout.Select(x => x.PO_TW).Where(x => x >= 4));
+                    playout = playout.OrderByDescending(x => x.PO_TW).ToList();
+                }
+                else
+                {
+                    Assert.All(playout, x => Assert.Equal(6, x.PO_GP));
+                    playout = playout.OrderStatistics(playout: true);
+                }
+                expected.AddRange(playout.Select((x, i) => (x.Club, i < count ? pair.MajorLeague : pair.MinorLeague)));
+            }
+
+            // 1 July: RelegateAndPromoteClubsForAll, then the new season's tables hold the clubs where they went
+            NewGame.RunUntil(new DateTime(season + 1, 7, 1), automatic: true);
+            Assert.All(expected, x => Assert.Equal(x.League.Id, x.Club.League.Id));
+            Assert.All(expected, x => Assert.Contains(GameDatabaseService.GetClubStatisticsList(x.League, season + 1), s => s.Club.Id == x.Club.Id));
+            Assert.Equal(sizes, pairs.Select(x => (GameDatabaseService.GetClubList(x.MajorLeague).Count, GameDatabaseService.GetClubList(x.MinorLeague).Count)));
+        }
+
+        [Fact]
         public void Job26_ChampionsLeagueGroupsOfFourPlayTheirMatchesAndTheirTablesSendTheTopTwoOn()
         {
             NewGame.Start();

@@ -320,7 +320,7 @@ namespace ELBELIA.RT.Services
                     //
                     // Clean Playoff Match List
                     //
-                    GameDatabaseService.DeleteClubMatchList(GameDatabaseService.GetClubMatchList(league, club, GameDatabaseService.Constants.CurrentSeasonYear, false));
+                    GameDatabaseService.DeleteClubMatchList(GameDatabaseService.GetClubMatchList(pair.MajorLeague, club, GameDatabaseService.Constants.CurrentSeasonYear, false));
                 }
             }
         }
