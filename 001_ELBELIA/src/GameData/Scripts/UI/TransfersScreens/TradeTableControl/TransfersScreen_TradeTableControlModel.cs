@@ -86,7 +86,7 @@ namespace ELBELIA.UI
             
             List<TransfersScreen_TradeTableControl_PlayerItemControlModel> playerItemControlModels = new();
             
-            EGamePlayerPosition previousPosition = PlayerList.First().Position;
+            EGamePlayerPosition previousPosition = PlayerList.Count > 0 ? PlayerList[0].Position : default;
             
             for(int i = 0; i < PlayerList.Count; i++)
             {
