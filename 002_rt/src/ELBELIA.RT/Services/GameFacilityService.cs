@@ -100,9 +100,12 @@ namespace ELBELIA.RT.Services
     public static void ScheduleStadiumCapacityUpgrade(GameClub club, int capacity)
     {
       int price = GetStadiumCapacityUpgradePrice(club, capacity);
-      GameFinancesService.AddIntoFinancesDiary(EGameFinancesDiary.Upgrades, -1 * price, null);
-      GameDatabaseService.User.Club.StadiumCapacityUpgradeDate = GetStadiumCapacityUpgradeDate(capacity);
-      GameDatabaseService.User.Club.StadiumCapacityUpgradeCapacity = capacity;
+      if (club.IsUserClub)
+      {
+        GameFinancesService.AddIntoFinancesDiary(EGameFinancesDiary.Upgrades, -1 * price, null);
+      }
+      club.StadiumCapacityUpgradeDate = GetStadiumCapacityUpgradeDate(capacity);
+      club.StadiumCapacityUpgradeCapacity = capacity;
     }
 
     public static bool RemoveFinishedStadiumCapacityUpgradeForAll()
@@ -267,11 +270,14 @@ namespace ELBELIA.RT.Services
       int price = GetFacilityUpgradePrice(club, facility, level);
       DateTime date = GetFacilityUpgradeDate(facility, level);
 
-      var existingFacility = GameDatabaseService.User.Club.Facilities.FirstOrDefault(x => x.Slot == slot);
-      if (existingFacility != null) GameDatabaseService.User.Club.Facilities.Remove(existingFacility);
+      var existingFacility = club.Facilities.FirstOrDefault(x => x.Slot == slot);
+      if (existingFacility != null) club.Facilities.Remove(existingFacility);
       var upgrade = new GameFacilityUpgrade() { Date = date, Type = facility, Level = level, Slot = slot };
-      GameDatabaseService.User.Club.FacilitiesUpgrade.Add(upgrade);
-      GameFinancesService.AddIntoFinancesDiary(EGameFinancesDiary.Upgrades, -1 * price, null);
+      club.FacilitiesUpgrade.Add(upgrade);
+      if (club.IsUserClub)
+      {
+        GameFinancesService.AddIntoFinancesDiary(EGameFinancesDiary.Upgrades, -1 * price, null);
+      }
     }
 
 
