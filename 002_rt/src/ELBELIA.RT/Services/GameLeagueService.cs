@@ -377,7 +377,7 @@ namespace ELBELIA.RT.Services
                 }
             }
 
-            if (repeats % 2 != 0)
+            if (repeats % 1 != 0)
             {
                 for (var i = 0; i < currentCount / 2; i++)
                 {
