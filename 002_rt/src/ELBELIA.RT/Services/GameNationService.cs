@@ -77,6 +77,7 @@ namespace ELBELIA.RT.Services
             foreach (var nationPlayer in nationPlayerList)
             {
                 nationPlayer.NationFormationIndex = 0;
+                nationPlayer.NationIsInMatchSquad = false;
                 nationPlayer.NationIsAvailableForPP = false;
                 nationPlayer.NationIsAvailableForPK = false;
                 nationPlayer.NationIsAvailableForSO = false;
