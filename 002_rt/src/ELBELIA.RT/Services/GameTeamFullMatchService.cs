@@ -78,9 +78,9 @@ namespace ELBELIA.RT.Services
                 GameLanguageStringFormatter formatter = new GameLanguageStringFormatter(messageTemplate);
                 formatter.AddParameter("@att_club", action.AttackersClub?.CurrentName ?? "");
                 formatter.AddParameter("@def_club", action.DefendersClub?.CurrentName ?? "");
-                formatter.AddParameter("@attackers", $"{string.Join(", ", action.Attackers?.Take(action.Attackers.Count - 1).Select(x => x.NameAndSurname))} {GameLanguageService.Get("and")} {action.Attackers.Last().NameAndSurname}");
+                formatter.AddParameter("@attackers", $"{string.Join(", ", action.Attackers?.Take(action.Attackers.Count - 1).Select(x => x.NameAndSurname) ?? Enumerable.Empty<string>())} {GameLanguageService.Get("and")} {action.Attackers?.LastOrDefault()?.NameAndSurname ?? ""}");
                 formatter.AddParameter("@attacker", action.Attacker?.NameAndSurname ?? "");
-                formatter.AddParameter("@defenders", $"{string.Join(", ", action.Defenders?.Take(action.Defenders.Count - 1).Select(x => x.NameAndSurname))} {GameLanguageService.Get("and")} {action.Defenders.Last().NameAndSurname}");
+                formatter.AddParameter("@defenders", $"{string.Join(", ", action.Defenders?.Take(action.Defenders.Count - 1).Select(x => x.NameAndSurname) ?? Enumerable.Empty<string>())} {GameLanguageService.Get("and")} {action.Defenders?.LastOrDefault()?.NameAndSurname ?? ""}");
                 formatter.AddParameter("@defender", action.Defender?.NameAndSurname ?? "");
                 formatter.AddParameter("@goalie", action.Goalie?.NameAndSurname ?? "");
                 if (action.IsClubMatch)
@@ -273,7 +273,9 @@ namespace ELBELIA.RT.Services
             {
                 action.Attackers = action.AttackersClub.Id == action.HomeClub.Id ? action.HomeMatchPlayers : action.AwayMatchPlayers;
                 action.Defenders = action.AttackersClub.Id == action.HomeClub.Id ? action.AwayMatchPlayers : action.HomeMatchPlayers;
-                action.Attackers = GamePlayerService.GetPlayersExcept(action.Attackers).Where(x => x.ClubIsAvailableForSO).OrderByDescending(x => x.CurrentQuality).ToList();
+                var shooters = GamePlayerService.GetPlayersExcept(action.Attackers).OrderByDescending(x => x.CurrentQuality).ToList();
+                action.Attackers = shooters.Where(x => x.ClubIsAvailableForSO).ToList();
+                if (action.Attackers.Count == 0) action.Attackers = shooters;
                 var attempt = action.AttackersClub.Id == action.HomeClub.Id ? action.HomeShootoutAttempts : action.AwayShootoutAttempts;
                 for (; attempt >= action.Attackers.Count; attempt -= action.Attackers.Count) { }
                 action.Attacker = action.Attackers[attempt];
