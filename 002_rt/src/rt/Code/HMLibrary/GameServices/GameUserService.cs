@@ -261,7 +261,7 @@ namespace ELBELIA.RT.Services
                 offersCreated++;
             }
 
-            for (int i = offersCreated; i < 5; i++)
+            for (int i = offersCreated; i < 5 && restOfTheWorldClubs.Count > 0; i++)
             {
                 var club = (restOfTheWorldClubs[GameRandomService.Random(0, restOfTheWorldClubs.Count - 1)]);
                 GameDatabaseService.InsertUserClubOffer(new GameUserClubOffer()
