@@ -397,6 +397,16 @@ namespace HM.Tests
                 {
                     Assert.Contains(GameDatabaseService.GetUserFinancesDiaryList(season), x => x.Type == EGameFinancesDiary.Tickets && x.Money > 0);
                 }
+
+                // The next match, paused in its shootout and started again by the big button, goes on to its winner
+                var paused = NewGame.RunToUserMatch();
+                GameClubService.AutoFormationsForClub(user, true);
+                GameClubMatchService.BeforeClubMatch(paused, paused.HomeClub, paused.AwayClub);
+                paused.Progress = new GameMatchProgress { Minute = 65, HomeScore = 2, AwayScore = 2, Overtime = true, Shootout = true };
+                await GameClubMatchService.FullMatch(paused);
+                Assert.True(paused.Progress.IsCompleted);
+                Assert.True(paused.Result.Shootout);
+                Assert.Equal(5, paused.Result.HomeScore + paused.Result.AwayScore);
             }
             finally
             {
