@@ -247,14 +247,14 @@ namespace ELBELIA.RT.Services
 
             var clubs = GameDatabaseService.GetClubList(league);
             var a1 = clubs.Where(x => x.Division == EGameClubDivision.A1).ToList();
-            var b2 = clubs.Where(x => x.Division == EGameClubDivision.A2).ToList();
-            var c1 = clubs.Where(x => x.Division == EGameClubDivision.B1).ToList();
-            var c2 = clubs.Where(x => x.Division == EGameClubDivision.B2).ToList();
+            var a2 = clubs.Where(x => x.Division == EGameClubDivision.A2).ToList();
+            var b1 = clubs.Where(x => x.Division == EGameClubDivision.B1).ToList();
+            var b2 = clubs.Where(x => x.Division == EGameClubDivision.B2).ToList();
 
             a1.Shuffle(GameRandomService.GetRandomizer());
+            a2.Shuffle(GameRandomService.GetRandomizer());
+            b1.Shuffle(GameRandomService.GetRandomizer());
             b2.Shuffle(GameRandomService.GetRandomizer());
-            c1.Shuffle(GameRandomService.GetRandomizer());
-            c2.Shuffle(GameRandomService.GetRandomizer());
 
             var date = new DateTime(GameDatabaseService.Constants.CurrentSeasonYear, league.MainStageStart.Month, league.MainStageStart.Day);
             var matchList = new List<GameClubMatch>();
@@ -272,15 +272,15 @@ namespace ELBELIA.RT.Services
                 }
                 else if (nhlData[1] == "A2")
                 {
-                    homeClub = b2[int.Parse(nhlData[2])];
+                    homeClub = a2[int.Parse(nhlData[2])];
                 }
                 else if (nhlData[1] == "B1")
                 {
-                    homeClub = c1[int.Parse(nhlData[2])];
+                    homeClub = b1[int.Parse(nhlData[2])];
                 }
                 else if (nhlData[1] == "B2")
                 {
-                    homeClub = c2[int.Parse(nhlData[2])];
+                    homeClub = b2[int.Parse(nhlData[2])];
                 }
                 else
                 {
@@ -294,15 +294,15 @@ namespace ELBELIA.RT.Services
                 }
                 else if (nhlData[3] == "A2")
                 {
-                    awayClub = b2[int.Parse(nhlData[4])];
+                    awayClub = a2[int.Parse(nhlData[4])];
                 }
                 else if (nhlData[3] == "B1")
                 {
-                    awayClub = c1[int.Parse(nhlData[4])];
+                    awayClub = b1[int.Parse(nhlData[4])];
                 }
                 else if (nhlData[3] == "B2")
                 {
-                    awayClub = c2[int.Parse(nhlData[4])];
+                    awayClub = b2[int.Parse(nhlData[4])];
                 }
                 else
                 {
