@@ -46,10 +46,10 @@ namespace ELBELIA.RT.Services
                 {
                     foreach (EGamePlayerPosition position in Enum.GetValues(typeof(EGamePlayerPosition)))
                     {
-                        var minimum = GameClubService.GetMaximumPlayersCount(position);
-                        minimum = position == EGamePlayerPosition.LW || position == EGamePlayerPosition.C || position == EGamePlayerPosition.RW ? minimum + 1 : minimum;
+                        var maximum = GameClubService.GetMaximumPlayersCount(position);
+                        maximum = position == EGamePlayerPosition.LW || position == EGamePlayerPosition.C || position == EGamePlayerPosition.RW ? maximum + 1 : maximum;
                         var playerList = Database.GameDatabaseService.GetActiveCurrentPlayerList(club, position, true).OrderBy(x => x.Quality).ToList();
-                        for (var i = 0; i < playerList.Count - minimum; i++)
+                        for (var i = 0; i < playerList.Count - maximum; i++)
                         {
                             if (!playerList[i].IsVeryYoung && !playerList[i].ContractClub.League.IsNHL)
                             {
