@@ -1209,7 +1209,7 @@ namespace ELBELIA.RT.Services
             {
                 negotiation.CurrentWage += GameRandomService.Random(1, 5).PercentsToValue(player.ContractWage);
                 negotiation.ClubPatience = (negotiation.ClubPatience - GameRandomService.Random(5, 25)).ToRangedNumber(0, 99);
-                negotiation.CurrentWage = ((int)negotiation.CurrentWage).ToRangedNumber(1, player.ContractWage);
+                negotiation.CurrentWage = negotiation.CurrentWage.ToRangedNumber(1, player.ContractWage);
             }
         }
 
