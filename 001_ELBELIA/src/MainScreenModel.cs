@@ -127,9 +127,7 @@ namespace ELBELIA.UI
 
 		private Version GetNewVersion()
 		{
-			Version newVersion = null;
-
-			return newVersion;
+			return null;
 		}
 
 		public void CompanyLinkClickAction()

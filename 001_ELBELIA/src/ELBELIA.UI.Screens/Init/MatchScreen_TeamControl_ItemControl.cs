@@ -214,9 +214,7 @@ namespace ELBELIA.UI
 
       this.LockInitialization();
 
-      var gamePlayerFormationIndexWithText = new GamePlayerFormationIndexWithText(this.Player.Position, this.Player.ClubFormationIndex);
-
-      this.PlayerFormation             = gamePlayerFormationIndexWithText.Text;
+      this.PlayerFormation             = new GamePlayerFormationIndexWithText(this.Player.Position, this.Player.ClubFormationIndex).Text;
       this.PlayerQualityBackgroundBrush = this.Player.ToQualityBackgroundBrush();
 
       this.PlayerPosition = PlayerPosition = this.Player.ToLocalizedPositionShort();

@@ -232,8 +232,7 @@ namespace ELBELIA.RT
         {
             if (player.IsInjured)
             {
-                var daysString = (50 - (int)Math.Round(player.Condition)).ToMonthsWeeksDays();
-                return daysString;
+                return (50 - (int)Math.Round(player.Condition)).ToMonthsWeeksDays();
             }
 
             return $"{(int)Math.Round(player.Condition)}%";

@@ -18,8 +18,7 @@ namespace ELBELIA.Services
     {
         private static int GetMaxDegreeOfParallelism()
         {
-            bool parallelism = GameSettingsService.Parallelism;
-            return parallelism ? System.Environment.ProcessorCount : 1;
+            return GameSettingsService.Parallelism ? System.Environment.ProcessorCount : 1;
         }
 
         public static async Task ExecuteDays(CancellationToken token, IProgress<OverflowScreenProgress> progress = null)

@@ -175,8 +175,7 @@ namespace ELBELIA.UI
                     Player.ClubFormationIndex = value.Index;
                     if (value.Index == 0)
                     {
-                        Boolean isUserClubMatchForCurrentDate_InProgress = GameDatabaseService.IsUserClubMatchForCurrentDateInProgress();
-                        Player.ClubIsInMatchSquad = isUserClubMatchForCurrentDate_InProgress;
+                        Player.ClubIsInMatchSquad = GameDatabaseService.IsUserClubMatchForCurrentDateInProgress();
                         Player.ClubIsAvailableForPP = false;
                         Player.ClubIsAvailableForPK = false;
                         Player.ClubIsAvailableForSO = false;
