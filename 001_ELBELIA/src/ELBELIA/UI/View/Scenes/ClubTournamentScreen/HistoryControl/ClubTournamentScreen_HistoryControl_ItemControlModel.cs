@@ -44,22 +44,22 @@ namespace ELBELIA.UI {
         GameClubStatistics _thirdStatistics;
 
         public LogoWithTextControlModel FirstClubControlModel {
-            get => _firstNationControlModel;
-            set => SetField(ref _firstNationControlModel, value);
+            get => _firstClubControlModel;
+            set => SetField(ref _firstClubControlModel, value);
         }
-        LogoWithTextControlModel _firstNationControlModel;
+        LogoWithTextControlModel _firstClubControlModel;
         
         public LogoWithTextControlModel SecondClubControlModel {
-            get => _secondNationControlModel;
-            set => SetField(ref _secondNationControlModel, value);
+            get => _secondClubControlModel;
+            set => SetField(ref _secondClubControlModel, value);
         }
-        LogoWithTextControlModel _secondNationControlModel;
+        LogoWithTextControlModel _secondClubControlModel;
         
         public LogoWithTextControlModel ThirdClubControlModel {
-            get => _thirdNationControlModel;
-            set => SetField(ref _thirdNationControlModel, value);
+            get => _thirdClubControlModel;
+            set => SetField(ref _thirdClubControlModel, value);
         }
-        LogoWithTextControlModel _thirdNationControlModel;
+        LogoWithTextControlModel _thirdClubControlModel;
         
         public SolidColorBrush BackgroundBrush {
             get => _backgroundBrush;
