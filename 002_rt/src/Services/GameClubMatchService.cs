@@ -402,7 +402,7 @@ namespace ELBELIA.RT.Services
                 match.Progress.Minute = 60;
             }
 
-            if (match.Progress.Minute < 65 || !match.Progress.IsCompleted)
+            if (!match.Progress.IsCompleted)
             {
                 // Overtime
                 if (match.Progress.HomeScore == match.Progress.AwayScore)
