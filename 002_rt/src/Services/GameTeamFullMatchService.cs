@@ -78,9 +78,9 @@ namespace ELBELIA.RT.Services
                 GameLanguageStringFormatter formatter = new GameLanguageStringFormatter(messageTemplate);
                 formatter.AddParameter("@att_club", action.AttackersClub?.CurrentName ?? "");
                 formatter.AddParameter("@def_club", action.DefendersClub?.CurrentName ?? "");
-                formatter.AddParameter("@attackers", $"{string.Join(", ", action.Attackers?.Take(action.Attackers.Count - 1).Select(x => x.NameAndSurname) ?? Enumerable.Empty<string>())} {GameLanguageService.Get("and")} {action.Attackers?.LastOrDefault()?.NameAndSurname ?? ""}");
+                formatter.AddParameter("@attackers", $"{string.Join(", ", action.Attackers?.Take(action.Attackers.Count - 1).Select(x => x.NameAndSurname))} {GameLanguageService.Get("and")} {action.Attackers.LastOrDefault()?.NameAndSurname}");
                 formatter.AddParameter("@attacker", action.Attacker?.NameAndSurname ?? "");
-                formatter.AddParameter("@defenders", $"{string.Join(", ", action.Defenders?.Take(action.Defenders.Count - 1).Select(x => x.NameAndSurname) ?? Enumerable.Empty<string>())} {GameLanguageService.Get("and")} {action.Defenders?.LastOrDefault()?.NameAndSurname ?? ""}");
+                formatter.AddParameter("@defenders", $"{string.Join(", ", action.Defenders?.Take(action.Defenders.Count - 1).Select(x => x.NameAndSurname))} {GameLanguageService.Get("and")} {action.Defenders.LastOrDefault()?.NameAndSurname}");
                 formatter.AddParameter("@defender", action.Defender?.NameAndSurname ?? "");
                 formatter.AddParameter("@goalie", action.Goalie?.NameAndSurname ?? "");
                 if (action.IsClubMatch)
